@@ -1,0 +1,6 @@
+/// <summary>
+/// Called with the button that was just created.
+/// </summary>
+public interface IMenuBarListener {
+	void NotifyOfCreation(MenuBarButton newButton);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The single member here is ActivateUI.
+/// </summary>
+public interface IMenuManager {
+	void ActivateUI();
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Handlers receive no arguments.
+/// </summary>
+public delegate void PrerequisiteStatusChangedEventHandler();

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// MonoBehaviour with no members.
+/// </summary>
+public class TelviviaUnityManager : MonoBehaviour {
+    
+    
+    
+}
