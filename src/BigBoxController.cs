@@ -11,7 +11,7 @@ public class BigBoxController : MonoBehaviour
     {
         // Levels of zero and above get the good gleam, and negative levels get the bad one.
         SetGleam(level >= 0);
-        Singleton<LotteryPrizeImagesFinal>.Instance.ChooseImage((int)level, energyImage);
+        Singleton<LotteryPrizeImagesFinal>.Instance.ChooseImage(level, energyImage);
     }
 
     private void SetGleam(bool good)

@@ -8,7 +8,7 @@ public class GameStatus : Singleton<GameStatus>
 	{
 		gameIsOld = PlayerData.Instance.LoadGameStatus();
 		// Saved straight after reading, so only the first launch counts as new.
-		PlayerData.Instance.SaveGameStatus(gameStatus: true, flushImmediately: true);
+		PlayerData.Instance.SaveGameStatus(isNew: true, instantSave: true);
 	}
 	
 	public bool IsNewGameSession()

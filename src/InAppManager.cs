@@ -203,7 +203,7 @@ public class InAppManager : MonoBehaviour, IMenuManager {
     {
         foreach (InAppProduct it in products)
         {
-            if (it.inAppType == InAppProductEffectType.InApp)
+            if (it.inAppType == InAppProductEffectType.EnhancementDriven)
             {
                 it.Initialize();
             }

@@ -89,7 +89,7 @@ public class TaskManager : MonoBehaviour
 		{
 			PlayerData.Instance.SaveCurrentTaskId(index);
 			PlayerData.Instance.SaveCurrentTaskProgress(currentTask.Progress);
-			TaskModifierCalculator.Instance.DoNotRecalculateModifier();
+			TaskModifierCalculator.Instance.DoNotRecalculateModifier(false);
 		}
 		else 
 		{

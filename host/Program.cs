@@ -1,0 +1,78 @@
+// The start: builds the main scene, starts the time-server stand-in and runs frames at 30 a
+// second of game time while it reads the player's commands from standard input, one a line.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program {
+	public const float FrameTime = 1f / 30f;
+
+	public static int Main() {
+		using TimeServer timeServer = new TimeServer();
+		Environment.SetEnvironmentVariable("http_proxy", timeServer.Url);
+		Scene.Build();
+		Engine.Frame(FrameTime);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
+			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) { continue; }
+			string argument = words.Length > 1 ? words[1] : "";
+			switch (words[0]) {
+				case "tap":
+					GameObject target = Find(argument);
+					if (target == null) { Console.WriteLine("No active object " + argument); break; }
+					Engine.Tap(target);
+					Engine.Frame(FrameTime);
+					break;
+				case "wait":
+					Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+					break;
+				case "key":
+					Engine.Key(KeyCode.Escape);
+					Engine.Frame(FrameTime);
+					break;
+				case "pause":
+					Engine.Pause(true);
+					break;
+				case "resume":
+					Engine.Pause(false);
+					Engine.Frame(FrameTime);
+					break;
+				case "show":
+					Console.Write(Show());
+					break;
+				case "quit":
+					Engine.Quit();
+					break;
+				default:
+					Console.WriteLine("Commands: tap NAME, wait SECONDS, key escape, pause, resume, show, quit");
+					break;
+			}
+		}
+		if (!Engine.QuitRequested) { Engine.Quit(); }
+		return 0;
+	}
+
+	/// <summary>Runs that much game time, 30 frames a second.</summary>
+	public static void Wait(float seconds) {
+		for (int i = 0; i < Math.Round(seconds * 30f); i++) { Engine.Frame(FrameTime); }
+	}
+
+	/// <summary>The active object of this name, or whose path ends with it ("Window/Close").</summary>
+	public static GameObject Find(string name) {
+		return Engine.SceneObjects.LastOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+	}
+
+	static string Path(GameObject g) {
+		return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
+	}
+
+	/// <summary>Each active object that has a label or sprite, with its text or sprite name.</summary>
+	public static string Show() {
+		var lines = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g =>
+			g.GetComponents<UILabel>().Select(l => Path(g) + ": \"" + l.text + "\"")
+			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]")));
+		return string.Concat(lines.Select(l => l + "\n"));
+	}
+}

@@ -1,0 +1,136 @@
+// Builds the main scene as Unity would load it: the root objects the game's scripts expect, the
+// references the inspector would wire, and the inspector values (small made-up game data) that the
+// jobs need. It is the game's own data stand-in.
+using UnityEngine;
+
+public static class Scene {
+	public static GameObject Managers, Hamster, Wheel, UIRoot;
+
+	/// <summary>Destroys what is left of the last scene and loads the main scene.</summary>
+	public static void Build() {
+		Engine.Reset();
+		Engine.LoadScene(BuildObjects);
+	}
+
+	static GameObject Obj(string name, GameObject parent = null, string tag = null) {
+		GameObject g = new GameObject(name);
+		if (parent != null) { g.transform.SetParent(parent.transform, false); }
+		if (tag != null) { g.tag = tag; }
+		return g;
+	}
+
+	static T Add<T>(GameObject g) where T : Component { return g.AddComponent<T>(); }
+
+	static UILabel Label(string name, GameObject parent, string text = "") {
+		UILabel label = Add<UILabel>(Obj(name, parent));
+		label.text = text;
+		return label;
+	}
+
+	static T Load<T>(string path) where T : Object { return Resources.Load<T>(path); }
+
+	static void BuildObjects() {
+		// Managers of the game: the object tagged MainController.
+		// PlayerData comes after the managers that register for autosaving in their Start, so that
+		// its first pass takes them in and the 40 s autosave saves them.
+		Managers = Obj("Managers", null, "MainController");
+		Add<EnergyManager>(Managers);
+		Add<Timekeeper>(Managers);
+		Add<GameStatus>(Managers);
+		Add<Initialize>(Managers);
+		Add<SoundSetting>(Managers);
+		PreGameController preGame = Add<PreGameController>(Managers);
+		ScriptPool pool = Add<ScriptPool>(Managers);
+		Add<BatteryController>(Managers);
+		OfflineEnergyGenerator offline = Add<OfflineEnergyGenerator>(Managers);
+		Add<PlayerData>(Managers);
+		pool.offlineEnergyGenerationController = offline;
+
+		// The hamster, its wheel and the click listener.
+		Hamster = Obj("Hamster", null, "Hamster");
+		Wheel = Obj("Wheel");
+		Add<Collider2D>(Wheel);
+		Wheel.transform.localScale = new Vector3(4f, 4f, 1f);
+		GameObject clickObject = Obj("HamsterClickListener", null, "HamsterCL");
+		ClickListener click = Add<ClickListener>(clickObject);
+		click.hwheelGo = Wheel;
+
+		GameObject emitterObject = Obj("EnergyEmitter");
+		EnergyOnClickEmitter emitter = Add<EnergyOnClickEmitter>(emitterObject);
+		emitter.clickSounds = new[] { Load<AudioClip>("Sounds/Click") };
+		emitter.GoingUpDistance = 1f;
+		emitter.EnergyEffectPool = Pool("EffectPool", emitterObject, "Effects/EnergyCloud");
+		emitter.EnergyTextPool = Pool("TextPool", emitterObject, "Effects/EnergyText");
+		click.energyParticleEmitter = emitter;
+
+		// The UI root: asset loader, HUD and menu bar.
+		UIRoot = Obj("UI Root");
+		GUIAssetLoader loader = Add<GUIAssetLoader>(UIRoot);
+		loader.quitScreenPrefabPath = "UI/QuitPrompt";
+		loader.optionsWindowPrefabPath = "UI/OptionsWindow";
+		preGame.assetLoader = loader;
+		pool.assetLoader = loader;
+		offline.assetLoader = loader;
+
+		GameObject hud = Obj("HUD", UIRoot);
+		Add<EnergyLabelController>(Label("EnergyLabel", hud).gameObject);
+		GameObject epsObject = Label("EPSLabel", hud).gameObject;
+		Add<EPSLabelController>(epsObject).crc = Add<ClickRateCounter>(epsObject);
+
+		GameObject menuBar = Obj("MenuBar", UIRoot);
+		MenuBarUpgradesButton upgrades = MenuButton<MenuBarUpgradesButton>("UpgradesButton", menuBar);
+		upgrades.assetLoader = loader;
+		loader.upgradesButton = upgrades;
+
+		// Super mode: its toggle, the mode switcher and the space progress bar.
+		GameObject superMode = Obj("SuperMode");
+		SuperModeToggle smt = Add<SuperModeToggle>(superMode);
+		ModeSwitchController modeSwitch = Add<ModeSwitchController>(superMode);
+		modeSwitch.cameraObj = Obj("Main Camera");
+		modeSwitch.uiCamObj = Obj("UI Camera", UIRoot);
+		modeSwitch.guiAssetLoader = loader;
+		modeSwitch.illuminator = Obj("Illuminator");
+		smt.modeSwitchController = modeSwitch;
+		smt.itemShopController = upgrades;
+		smt.progressBar = SpaceBar(hud);
+		click.smt = smt;
+		emitter.modeSwitcher = smt;
+		pool.superModeToggle = smt;
+		pool.mainBackground = Obj("MainBackground");
+	}
+
+	static ObjectPool Pool(string name, GameObject parent, string prefab) {
+		ObjectPool pool = Add<ObjectPool>(Obj(name, parent));
+		pool.poolObject = Load<GameObject>(prefab);
+		pool.attachTo = parent.transform;
+		pool.initialSize = 3;
+		return pool;
+	}
+
+	static T MenuButton<T>(string name, GameObject parent) where T : MenuBarButton {
+		GameObject button = Obj(name, parent);
+		Add<UISprite>(button).spriteName = name;
+		T script = Add<T>(button);
+		script.buttonClickedBackground = Obj("Pressed", button);
+		script.buttonClickedBackground.SetActive(false);
+		script.clickSound = Load<AudioClip>("Sounds/Click");
+		Add<UIButton>(button).onClick.Add(new EventDelegate(script, "HandleClick"));
+		return script;
+	}
+
+	static SpaceProgressBarController SpaceBar(GameObject parent) {
+		GameObject bar = Obj("SpaceProgressBar", parent);
+		SpaceProgressBarController controller = Add<SpaceProgressBarController>(bar);
+		controller.end1 = BarPart("End1", bar, 20, 0f);
+		controller.middle = BarPart("Middle", bar, 60, 20f);
+		controller.end2 = BarPart("End2", bar, 20, 80f);
+		return controller;
+	}
+
+	static UIProgressBar BarPart(string name, GameObject parent, int width, float x) {
+		GameObject part = Obj(name, parent);
+		part.transform.localPosition = new Vector3(x, 0f, 0f);
+		Add<UISprite>(part).width = width;
+		return Add<UIProgressBar>(part);
+	}
+}

@@ -1,0 +1,79 @@
+// What every test shares: a time-server stand-in for the whole run (the game's request reaches it
+// through http_proxy, as in the host), a PlayerPrefs file of each test's own, the host's scene,
+// and the host's own calls to run time, tap and read the screen. Tests run one at a time, since
+// the game keeps much in static fields.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable {
+	static TimeServer timeServer = StartTimeServer();
+	protected readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
+	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+	static TimeServer StartTimeServer() {
+		TimeServer server = new TimeServer();
+		Environment.SetEnvironmentVariable("http_proxy", server.Url);
+		return server;
+	}
+
+	/// <summary>Stops the time server until the result is disposed.</summary>
+	protected static IDisposable TimeServerDown() {
+		int port = timeServer.Port;
+		timeServer.Dispose();
+		return new Restore(() => timeServer = new TimeServer(port));
+	}
+
+	sealed class Restore : IDisposable {
+		readonly Action action;
+		public Restore(Action action) { this.action = action; }
+		public void Dispose() { action(); }
+	}
+
+	protected Play() {
+		Console.SetOut(output);
+		SA.Analytics.Google.Manager.Client.sent.Clear();
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+	}
+
+	/// <summary>Starts the game as the host does: the scene, then one frame.</summary>
+	protected void Start() {
+		Scene.Build();
+		Engine.Frame(Program.FrameTime);
+	}
+
+	/// <summary>The OS quits the game, and it starts again with what it saved.</summary>
+	protected void Restart() {
+		Engine.Quit();
+		Start();
+	}
+
+	protected void Wait(float seconds) { Program.Wait(seconds); }
+
+	protected void Tap(string name) {
+		GameObject target = Program.Find(name);
+		Assert.True(target != null, "no active object " + name);
+		Engine.Tap(target);
+		Engine.Frame(Program.FrameTime);
+	}
+
+	protected void Escape() {
+		Engine.Key(KeyCode.Escape);
+		Engine.Frame(Program.FrameTime);
+	}
+
+	protected static string Text(string name) { return Program.Find(name).GetComponent<UILabel>().text; }
+
+	protected string SavedPrefs { get { return File.ReadAllText(prefs); } }
+
+	protected static float Energy { get { return Singleton<EnergyManager>.Instance.CurrentEnergy; } }
+
+	public void Dispose() {
+		Console.SetOut(console);
+		File.Delete(prefs);
+	}
+}
