@@ -59,9 +59,20 @@ public static class Program {
 		for (int i = 0; i < Math.Round(seconds * 30f); i++) { Engine.Frame(FrameTime); }
 	}
 
-	/// <summary>The active object of this name, or whose path ends with it ("Window/Close").</summary>
+	/// <summary>
+	/// The active button or collider of this name, or whose path ends with it ("Window/Close"); else
+	/// the button that holds an active label showing it (a shop row by its item's name); else any
+	/// active object of that name.
+	/// </summary>
 	public static GameObject Find(string name) {
-		return Engine.SceneObjects.LastOrDefault(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name)));
+		GameObject[] named = Engine.SceneObjects.Where(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name))).ToArray();
+		GameObject tappable = named.LastOrDefault(g => g.GetComponent<UIButton>() != null || g.GetComponent<Collider2D>() != null);
+		if (tappable != null) { return tappable; }
+		UILabel label = Engine.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UILabel>()).FirstOrDefault(l => l != null && l.text == name);
+		for (Transform t = label == null ? null : label.transform; t != null; t = t.parent) {
+			if (t.GetComponent<UIButton>() != null) { return t.gameObject; }
+		}
+		return named.LastOrDefault();
 	}
 
 	static string Path(GameObject g) {

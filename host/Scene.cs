@@ -44,10 +44,17 @@ public static class Scene {
 		Add<BatteryController>(Managers);
 		OfflineEnergyGenerator offline = Add<OfflineEnergyGenerator>(Managers);
 		Add<PlayerData>(Managers);
+		Shop(Managers);
 		pool.offlineEnergyGenerationController = offline;
 
 		// The hamster, its wheel and the click listener.
 		Hamster = Obj("Hamster", null, "Hamster");
+		ItemAttachment parts = Add<ItemAttachment>(Hamster);
+		parts.armBack = Obj("ArmBack", Hamster);
+		parts.head = Obj("Head", Hamster);
+		parts.body = Obj("Body", Hamster);
+		parts.armFront = Obj("ArmFront", Hamster);
+		parts.legFront = Obj("LegFront", Hamster);
 		Wheel = Obj("Wheel");
 		Add<Collider2D>(Wheel);
 		Wheel.transform.localScale = new Vector3(4f, 4f, 1f);
@@ -68,6 +75,11 @@ public static class Scene {
 		GUIAssetLoader loader = Add<GUIAssetLoader>(UIRoot);
 		loader.quitScreenPrefabPath = "UI/QuitPrompt";
 		loader.optionsWindowPrefabPath = "UI/OptionsWindow";
+		loader.upgradesWindowPrefabPath = "UI/UpgradesWindow";
+		loader.itemGridItemPath = "UI/ItemGridItem";
+		loader.buildingGridItemPath = "UI/BuildingGridItem";
+		Managers.GetComponent<ItemManager>().guiAssetLoader = loader;
+		Managers.GetComponent<BuildingManager>().guiAssetLoader = loader;
 		preGame.assetLoader = loader;
 		pool.assetLoader = loader;
 		offline.assetLoader = loader;
@@ -97,6 +109,66 @@ public static class Scene {
 		emitter.modeSwitcher = smt;
 		pool.superModeToggle = smt;
 		pool.mainBackground = Obj("MainBackground");
+		pool.itemGroupsObject = Managers;
+	}
+
+	/// <summary>
+	/// The shop: two item groups of two items each (clothes the hamster wears), two buildings, the
+	/// enhancements that milestones grant, a prerequisite and an item set.
+	/// </summary>
+	static void Shop(GameObject managers) {
+		ItemManager items = Add<ItemManager>(managers);
+		items.itemList = new[] {
+			Item("Cap", 10f, 1f, 3, ItemAttachment.AttachmentPart.Head),
+			Item("Helmet", 100f, 5f, 5, ItemAttachment.AttachmentPart.Head),
+			Item("Tshirt", 15f, 1f, 3, ItemAttachment.AttachmentPart.Chest),
+			Item("Jacket", 150f, 5f, 5, ItemAttachment.AttachmentPart.Chest),
+		};
+		Group(managers, "Hats", ItemAttachment.AttachmentPart.Head, "Cap", "Helmet");
+		Group(managers, "Shirts", ItemAttachment.AttachmentPart.Chest, "Tshirt", "Jacket");
+		Add<ClothingSpriteLoader>(managers).clothingTexturePath = "Clothing";
+
+		BuildingManager buildings = Add<BuildingManager>(managers);
+		buildings.buildingList = new[] {
+			new Building { name = "Generator", spriteName = "generator", basePrice = 20f, startingEffect = 0.5f, enhancementLevelGap = 5 },
+			new Building { name = "Reactor", spriteName = "reactor", basePrice = 200f, startingEffect = 4f, enhancementLevelGap = 5, prerequisiteId = "Generator5" },
+		};
+		buildings.effectModifier = 2f;
+
+		Add<EnhancementList>(managers).enhancementsData = new[] {
+			new EnhancementData { name = "CapBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
+			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
+		};
+		PrerequisiteManager prerequisites = Add<PrerequisiteManager>(managers);
+		prerequisites.simplePrerequisites = new[] {
+			new SimplePrerequisite { identifier = "Cap3", enhancementId = "CapBonus", prerequisiteType = SimplePrerequisite.Type.ItemLevel,
+				details = new SimplePrerequisite.DataObject { targetItemName = "Cap", level = 3 } },
+			new SimplePrerequisite { identifier = "Generator5", prerequisiteType = SimplePrerequisite.Type.BuildingLevel,
+				details = new SimplePrerequisite.DataObject { targetBuildingName = "Generator", level = 5 } },
+		};
+		Add<ItemSetManager>(managers).sets = new[] {
+			new ItemSet { setName = "Outfit", enhancementName = "OutfitBonus", ItemData = new[] {
+				new ItemSet.SetItem { itemName = "Cap", requiredLevel = 2 }, new ItemSet.SetItem { itemName = "Tshirt", requiredLevel = 2 } } },
+		};
+	}
+
+	static Item Item(string name, float price, float effect, int gap, ItemAttachment.AttachmentPart part) {
+		return new Item {
+			name = name, spriteName = name.ToLower(), basePrice = price, startingEffect = effect, effectMultiplier = 1.5f,
+			enhancementLevelGap = gap, inGamePicturePath = name,
+			inGamePictureData = new Item.InGameImageData { attachmentPart = part, color = Color.white },
+		};
+	}
+
+	static void Group(GameObject managers, string name, ItemAttachment.AttachmentPart part, string first, string second) {
+		ItemGroup group = Add<ItemGroup>(managers);
+		group.groupName = name;
+		group.oneByOneGroupEnabling = true;
+		group.mainAttachmentPart = part;
+		group.itemData = new[] {
+			new ItemGroup.ItemData { name = first },
+			new ItemGroup.ItemData { name = second, requiredPreviousLevel = 2 },
+		};
 	}
 
 	static ObjectPool Pool(string name, GameObject parent, string prefab) {

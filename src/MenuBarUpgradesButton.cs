@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The menu bar's shop button: it opens the upgrades window, whose item and building grids the
-/// item and building managers fill on the first opening.
+/// The menu bar's shop button: it opens the upgrades window, whose tabs have the item and building
+/// managers fill their grids.
 /// </summary>
 public class MenuBarUpgradesButton : MenuBarButton
 {
@@ -40,11 +40,6 @@ public class MenuBarUpgradesButton : MenuBarButton
 
     protected override void OnActivation(MenuBarButton sender, EventArgs e)
     {
-        if (!wasOpened)
-        {
-            ItemManager.Instance.ActivateUI();
-            BuildingManager.Instance.ActivateUI();
-        }
         CancelDestruction();
         upgradesWindow.SetActive(true);
     }

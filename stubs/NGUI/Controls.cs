@@ -39,7 +39,7 @@ public class EventDelegate {
 }
 
 public class UIButton : MonoBehaviour {
-	public bool isEnabled = true;
+	[SerializeField] bool mIsEnabled = true;
 	public string normalSprite = "";
 	public string hoverSprite = "";
 	public string pressedSprite = "";
@@ -47,6 +47,9 @@ public class UIButton : MonoBehaviour {
 	public Color defaultColor = Color.white;
 	public Color pressed = Color.white;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	/// <summary>A disabled button component, or one switched off here, ignores clicks, as in NGUI.</summary>
+	public bool isEnabled { get { return enabled && mIsEnabled; } set { mIsEnabled = value; } }
 
 	void OnClick() {
 		if (isEnabled) { EventDelegate.Execute(onClick); }

@@ -52,9 +52,15 @@ static class Cloner {
 				if (t == typeof(string)) { value = ""; }
 				else if (t.IsArray) { value = Array.CreateInstance(t.GetElementType(), 0); }
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { value = Activator.CreateInstance(t); }
-				else if (IsSerializableClass(t)) { value = New(t); FillDefaults(value, depth + 1); }
+				else if (IsSerializableClass(t)) { value = New(t); }
 				else { continue; }
 				f.SetValue(obj, value);
+			}
+			if (IsSerializableClass(value.GetType())) { FillDefaults(value, depth + 1); }
+			else if (value is IList list && !(value is string)) {
+				foreach (object item in list) {
+					if (item != null && IsSerializableClass(item.GetType())) { FillDefaults(item, depth + 1); }
+				}
 			}
 		}
 	}

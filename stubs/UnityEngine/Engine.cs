@@ -126,12 +126,13 @@ public static class Engine {
 	}
 
 	/// <summary>
-	/// Loads a scene: every object that build makes is in place before any of them gets Awake and
-	/// OnEnable, as when Unity loads a scene.
+	/// Loads a scene: every object that build makes is in place, with Unity's defaults for the
+	/// serialized values it left empty, before any of them gets Awake and OnEnable.
 	/// </summary>
 	public static void LoadScene(Action build) {
 		loading = true;
 		try { build(); } finally { loading = false; }
+		foreach (Component c in objects.SelectMany(g => g.components).ToList()) { Cloner.FillDefaults(c, 0); }
 		foreach (GameObject g in objects.Where(g => (object)g.transform.parent == null).ToList()) { Refresh(g); }
 	}
 

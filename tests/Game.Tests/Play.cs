@@ -10,15 +10,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class Play : IDisposable {
-	static TimeServer timeServer = StartTimeServer();
+	static TimeServer timeServer;
 	protected readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 
-	static TimeServer StartTimeServer() {
-		TimeServer server = new TimeServer();
-		Environment.SetEnvironmentVariable("http_proxy", server.Url);
-		return server;
+	static Play() {
+		timeServer = new TimeServer();
+		Environment.SetEnvironmentVariable("http_proxy", timeServer.Url);
 	}
 
 	/// <summary>Stops the time server until the result is disposed.</summary>
