@@ -1,6 +1,8 @@
 // Builds the main scene as Unity would load it: the root objects the game's scripts expect, the
 // references the inspector would wire, and the inspector values (small made-up game data) that the
 // jobs need. It is the game's own data stand-in.
+using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class Scene {
@@ -44,7 +46,12 @@ public static class Scene {
 		Add<BatteryController>(Managers);
 		OfflineEnergyGenerator offline = Add<OfflineEnergyGenerator>(Managers);
 		Add<PlayerData>(Managers);
-		Shop(Managers);
+		AchievementManager achievements = Achievements(Managers);
+		TaskManager taskManager = Add<TaskManager>(Managers);
+		taskManager.tasks = Tasks();
+		LotteryWindowAccess lotteryAccess = Add<LotteryWindowAccess>(Managers);
+		PrerequisiteManager prerequisites = Shop(Managers);
+		AchievementPrerequisites(prerequisites);
 		pool.offlineEnergyGenerationController = offline;
 
 		// The hamster, its wheel and the click listener.
@@ -78,6 +85,14 @@ public static class Scene {
 		loader.upgradesWindowPrefabPath = "UI/UpgradesWindow";
 		loader.itemGridItemPath = "UI/ItemGridItem";
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
+		loader.tasksWindowPrefabPath = "UI/TasksWindow";
+		loader.achievementsWindowPrefabPath = "UI/AchievementsWindow";
+		loader.achiGridItemPath = "UI/AchievementGridItem";
+		loader.achievementPopupPrefabPath = "UI/AchievementToast";
+		achievements.assetLoader = loader;
+		pool.achiManager = achievements;
+		pool.taskManager = taskManager;
+		pool.lotteryWindowAccess = lotteryAccess;
 		Managers.GetComponent<ItemManager>().guiAssetLoader = loader;
 		Managers.GetComponent<BuildingManager>().guiAssetLoader = loader;
 		preGame.assetLoader = loader;
@@ -85,6 +100,7 @@ public static class Scene {
 		offline.assetLoader = loader;
 
 		GameObject hud = Obj("HUD", UIRoot);
+		pool.mainEnergyIcon = Obj("EnergyIcon", hud);
 		Add<EnergyLabelController>(Label("EnergyLabel", hud).gameObject);
 		GameObject epsObject = Label("EPSLabel", hud).gameObject;
 		Add<EPSLabelController>(epsObject).crc = Add<ClickRateCounter>(epsObject);
@@ -93,6 +109,31 @@ public static class Scene {
 		MenuBarUpgradesButton upgrades = MenuButton<MenuBarUpgradesButton>("UpgradesButton", menuBar);
 		upgrades.assetLoader = loader;
 		loader.upgradesButton = upgrades;
+		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
+		achievementsButton.assetLoader = loader;
+		achievementsButton.menuManagerObject = Managers;
+		loader.achievementsButton = achievementsButton;
+		MenuBarTasksButton tasksButton = MenuButton<MenuBarTasksButton>("TasksButton", menuBar);
+		tasksButton.assetLoader = loader;
+		loader.tasksButton = tasksButton;
+
+		// The HUD's task line; its controller runs the tasks window when that is open.
+		GameObject taskLine = Obj("TaskLine", hud);
+		TaskUIController taskUI = Add<TaskUIController>(taskLine);
+		taskUI.manager = taskManager;
+		taskUI.MWProgressLabel = Label("TaskLabel", taskLine);
+		Add<TweenColor>(taskUI.MWProgressLabel.gameObject).enabled = false;
+		taskUI.MenuOptionObject = tasksButton.gameObject;
+		TweenColor blink = Add<TweenColor>(tasksButton.gameObject);
+		blink.tweenGroup = 2;
+		blink.enabled = false;
+		taskUI.MenuOptionTweener = Add<UIPlayTween>(tasksButton.gameObject);
+		taskUI.completionParticle = Load<GameObject>("Effects/ClaimParticle");
+		taskUI.clickSoundOnComplete = Load<AudioClip>("Sounds/Claim");
+		taskUI.clickSoundOnIncomplete = Load<AudioClip>("Sounds/Fail");
+		taskManager.uiController = taskUI;
+		tasksButton.menuManagerObject = taskLine;
+		pool.taskUIController = taskUI;
 
 		// Super mode: its toggle, the mode switcher and the space progress bar.
 		GameObject superMode = Obj("SuperMode");
@@ -116,7 +157,10 @@ public static class Scene {
 	/// The shop: two item groups of two items each (clothes the hamster wears), two buildings, the
 	/// enhancements that milestones grant, a prerequisite and an item set.
 	/// </summary>
-	static void Shop(GameObject managers) {
+	static PrerequisiteManager Shop(GameObject managers) {
+		// Prerequisites start before the items load their levels, so a milestone reached before is
+		// seen reached again as the level loads, and its enhancement applies.
+		PrerequisiteManager prerequisites = Add<PrerequisiteManager>(managers);
 		ItemManager items = Add<ItemManager>(managers);
 		items.itemList = new[] {
 			Item("Cap", 10f, 1f, 3, ItemAttachment.AttachmentPart.Head),
@@ -137,9 +181,9 @@ public static class Scene {
 
 		Add<EnhancementList>(managers).enhancementsData = new[] {
 			new EnhancementData { name = "CapBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
+			new EnhancementData { name = "ClickerBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
 		};
-		PrerequisiteManager prerequisites = Add<PrerequisiteManager>(managers);
 		prerequisites.simplePrerequisites = new[] {
 			new SimplePrerequisite { identifier = "Cap3", enhancementId = "CapBonus", prerequisiteType = SimplePrerequisite.Type.ItemLevel,
 				details = new SimplePrerequisite.DataObject { targetItemName = "Cap", level = 3 } },
@@ -149,6 +193,54 @@ public static class Scene {
 		Add<ItemSetManager>(managers).sets = new[] {
 			new ItemSet { setName = "Outfit", enhancementName = "OutfitBonus", ItemData = new[] {
 				new ItemSet.SetItem { itemName = "Cap", requiredLevel = 2 }, new ItemSet.SetItem { itemName = "Tshirt", requiredLevel = 2 } } },
+		};
+		return prerequisites;
+	}
+
+	/// <summary>One achievement of each type; the AchievementManager starts before the prerequisites that name them.</summary>
+	static AchievementManager Achievements(GameObject managers) {
+		AchievementManager manager = Add<AchievementManager>(managers);
+		manager.availableAchievements = new[] {
+			Achievement("Clicker", 1, global::Achievement.Type.Clicks, 10f),
+			Achievement("Rich", 1, global::Achievement.Type.Energy, 100f),
+			Achievement("Producer", 2, global::Achievement.Type.EPS, 1f),
+			Achievement("Collector", 2, global::Achievement.Type.EnergyCollected, 50f),
+			Achievement("Lucky", 3, global::Achievement.Type.Lottery, 1f),
+			Achievement("Worker", 3, global::Achievement.Type.Task, 1f),
+			Achievement("Completionist", 4, global::Achievement.Type.Meta, 1f),
+		};
+		manager.availableAchievements[6].metaPrerequisiteId = "FirstSteps";
+		return manager;
+	}
+
+	static Achievement Achievement(string name, int tier, Achievement.Type type, float criterion) {
+		return new Achievement { name = name, tier = tier, type = type, criterion = criterion, icon = Load<Sprite>("Icons/" + name) };
+	}
+
+	/// <summary>Clicker grants a click bonus; Completionist counts Clicker and Rich done together.</summary>
+	static void AchievementPrerequisites(PrerequisiteManager prerequisites) {
+		prerequisites.simplePrerequisites = prerequisites.simplePrerequisites.Concat(new[] {
+			new SimplePrerequisite { identifier = "ClickerDone", enhancementId = "ClickerBonus", prerequisiteType = SimplePrerequisite.Type.AchievementEarned,
+				details = new SimplePrerequisite.DataObject { targetAchievementName = "Clicker" } },
+			new SimplePrerequisite { identifier = "RichDone", prerequisiteType = SimplePrerequisite.Type.AchievementEarned,
+				details = new SimplePrerequisite.DataObject { targetAchievementName = "Rich" } },
+		}).ToArray();
+		// The serializer makes it without its constructor, as Unity does for inspector data.
+		ComplexPrerequisite firstSteps = (ComplexPrerequisite)RuntimeHelpers.GetUninitializedObject(typeof(ComplexPrerequisite));
+		firstSteps.identifier = "FirstSteps";
+		firstSteps.partPrerequisiteNames = new[] { "ClickerDone", "RichDone" };
+		prerequisites.complexPrerequisites = new[] { firstSteps };
+	}
+
+	/// <summary>One task of each criterion.</summary>
+	static Task[] Tasks() {
+		return new[] {
+			new Task { name = "Clicks", type = Task.Type.ClickCount, criterion = 5f, energyReward = 50f, epsReward = 1f },
+			new Task { name = "Collect", type = Task.Type.CollectEnergy, criterion = 100f, energyReward = 100f },
+			new Task { name = "Boxes", type = Task.Type.OpenLotteryBoxes, criterion = 1f, energyReward = 100f },
+			new Task { name = "Upgrades", type = Task.Type.PurchaseUpgrades, criterion = 50f, energyReward = 100f },
+			new Task { name = "Items", type = Task.Type.PurchaseItems, criterion = 20f, energyReward = 100f },
+			new Task { name = "Buildings", type = Task.Type.PurchaseBuildings, criterion = 20f, epsReward = 2f },
 		};
 	}
 

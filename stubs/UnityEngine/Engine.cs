@@ -138,8 +138,10 @@ public static class Engine {
 
 	/// <summary>Destroys every object of the last scene, as loading a scene does, and starts time at zero.</summary>
 	public static void Reset() {
-		foreach (GameObject g in objects.Where(g => (object)g.transform.parent == null).ToList()) { DestroyNow(g); }
-		objects.Clear();
+		// An object made while the last ones are destroyed (a singleton asked for in OnDestroy) goes too.
+		while (objects.Count > 0) {
+			foreach (GameObject g in objects.Where(g => (object)g.transform.parent == null).ToList()) { DestroyNow(g); }
+		}
 		coroutines.Clear();
 		invokes.Clear();
 		doomed.Clear();

@@ -71,7 +71,9 @@ public abstract class Play : IDisposable {
 
 	protected static float Energy { get { return Singleton<EnergyManager>.Instance.CurrentEnergy; } }
 
+	/// <summary>The scene goes while this test's file is still the PlayerPrefs file, so nothing it saves reaches the next test.</summary>
 	public void Dispose() {
+		Engine.Reset();
 		Console.SetOut(console);
 		File.Delete(prefs);
 	}
