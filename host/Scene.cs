@@ -44,6 +44,13 @@ public static class Scene {
 		PreGameController preGame = Add<PreGameController>(Managers);
 		ScriptPool pool = Add<ScriptPool>(Managers);
 		Add<BatteryController>(Managers);
+		Add<BatteryControllerInput>(Managers).availableUpgrades = new[] {
+			new BatteryUpgrade { name = "Bigger battery", type = BatteryUpgrade.UpgradeType.Capacity, basePrice = 50f, baseEffect = 30f, priceIncreaseFactor = 1.5f, spriteName = "capacity" },
+			new BatteryUpgrade { name = "Faster charge", type = BatteryUpgrade.UpgradeType.Rate, basePrice = 80f, baseEffect = 60f / 3600f, priceIncreaseFactor = 1.5f, spriteName = "rate" },
+		};
+		LocalNotificationController notifications = Add<LocalNotificationController>(Managers);
+		notifications.messages = new[] { "Your hamster misses you!" };
+		notifications.android_messages = new[] { "Your hamster misses you!", "Come back and run the wheel!" };
 		OfflineEnergyGenerator offline = Add<OfflineEnergyGenerator>(Managers);
 		Add<PlayerData>(Managers);
 		AchievementManager achievements = Achievements(Managers);
@@ -86,6 +93,11 @@ public static class Scene {
 		loader.itemGridItemPath = "UI/ItemGridItem";
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
 		loader.tasksWindowPrefabPath = "UI/TasksWindow";
+		loader.batteryWindowPrefabPath = "UI/BatteryWindow";
+		loader.passiveEnergyWindowPrefabPath = "UI/PassiveEnergyWindow";
+		loader.passiveEnergyRewardPrefabPath = "UI/PassiveEnergyReward";
+		loader.messagePopupPrefabPath = "UI/MessagePopup";
+		loader.noInternetPopupPrefabPath = "UI/NoInternetPopup";
 		loader.achievementsWindowPrefabPath = "UI/AchievementsWindow";
 		loader.achiGridItemPath = "UI/AchievementGridItem";
 		loader.achievementPopupPrefabPath = "UI/AchievementToast";
@@ -105,7 +117,13 @@ public static class Scene {
 		GameObject epsObject = Label("EPSLabel", hud).gameObject;
 		Add<EPSLabelController>(epsObject).crc = Add<ClickRateCounter>(epsObject);
 
+		BatteryFillController batteryFill = Add<BatteryFillController>(Obj("BatteryBar", hud));
+		batteryFill.progressBar = Add<UIProgressBar>(batteryFill.gameObject);
+
 		GameObject menuBar = Obj("MenuBar", UIRoot);
+		MenuBarBatteryButton batteryButton = MenuButton<MenuBarBatteryButton>("BatteryButton", Obj("BatteryHolder", menuBar));
+		batteryButton.assetLoader = loader;
+		loader.batteryButton = batteryButton;
 		MenuBarUpgradesButton upgrades = MenuButton<MenuBarUpgradesButton>("UpgradesButton", menuBar);
 		upgrades.assetLoader = loader;
 		loader.upgradesButton = upgrades;

@@ -49,6 +49,8 @@ public class AchievementTaskTests : Play {
 		EnergyManager.Instance.AddPeriodicEnergyBonus_Passive(1f);
 		Assert.True(Achievement("Producer").Completed);
 		TapWheel(10);
+		Wait(1.1f);
+		Assert.False(Achievement("Completionist").Completed);
 		EnergyManager.Instance.AddEnergy(100f);
 		Wait(1.1f);
 		Assert.True(Achievement("Completionist").Completed);

@@ -3,7 +3,10 @@
 // and the host's own calls to run time, tap and read the screen. Tests run one at a time, since
 // the game keeps much in static fields.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +17,12 @@ public abstract class Play : IDisposable {
 	protected readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+	static readonly Dictionary<FieldInfo, object> initialStatics = typeof(PlayerData).Assembly.GetTypes()
+		.Where(t => t.Namespace == null && !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.ToDictionary(f => f, f => f.GetValue(null));
 
 	static Play() {
 		timeServer = new TimeServer();
@@ -39,8 +48,13 @@ public abstract class Play : IDisposable {
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 	}
 
-	/// <summary>Starts the game as the host does: the scene, then one frame.</summary>
+	/// <summary>
+	/// Starts the game as the host does: the scene, then one frame. The game's own classes (those
+	/// outside a namespace) get back the static values they had before the first test, as in a new
+	/// process.
+	/// </summary>
 	protected void Start() {
+		foreach (KeyValuePair<FieldInfo, object> f in initialStatics) { f.Key.SetValue(null, f.Value); }
 		Scene.Build();
 		Engine.Frame(Program.FrameTime);
 	}
