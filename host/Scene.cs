@@ -41,6 +41,7 @@ public static class Scene {
 		Add<GameStatus>(Managers);
 		Add<Initialize>(Managers);
 		Add<SoundSetting>(Managers);
+		Add<BackgroundMusic>(Managers).backgroundMusicClip = Load<AudioClip>("Music/Main");
 		PreGameController preGame = Add<PreGameController>(Managers);
 		ScriptPool pool = Add<ScriptPool>(Managers);
 		Add<BatteryController>(Managers);
@@ -93,6 +94,7 @@ public static class Scene {
 		loader.itemGridItemPath = "UI/ItemGridItem";
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
 		loader.tasksWindowPrefabPath = "UI/TasksWindow";
+		loader.rateScreenPrefabPath = "UI/RateScreen";
 		loader.batteryWindowPrefabPath = "UI/BatteryWindow";
 		loader.passiveEnergyWindowPrefabPath = "UI/PassiveEnergyWindow";
 		loader.passiveEnergyRewardPrefabPath = "UI/PassiveEnergyReward";
@@ -127,6 +129,9 @@ public static class Scene {
 		MenuBarUpgradesButton upgrades = MenuButton<MenuBarUpgradesButton>("UpgradesButton", menuBar);
 		upgrades.assetLoader = loader;
 		loader.upgradesButton = upgrades;
+		MenuBarOptionsButton optionsButton = MenuButton<MenuBarOptionsButton>("OptionsButton", menuBar);
+		optionsButton.assetLoader = loader;
+		loader.optionsButton = optionsButton;
 		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
 		achievementsButton.assetLoader = loader;
 		achievementsButton.menuManagerObject = Managers;

@@ -50,7 +50,8 @@ public class OptionsController : MonoBehaviour, IOptionController {
 			(controlledOption as GSConnectOption).DisableRedundantButton(onButtonScript, offButtonScript);
 			break;
 		case OptionType.Notifications:
-			controlledOption = new NotificationsOption ( localNotificationsController );
+			// A window loaded at runtime has no inspector link to the scene's controller.
+			controlledOption = new NotificationsOption ( localNotificationsController != null ? localNotificationsController : FindObjectOfType<LocalNotificationController>() );
 			break;
 		}
 		

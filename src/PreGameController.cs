@@ -84,6 +84,13 @@ public class PreGameController : MonoBehaviour
 	
 	void LaggyStart()
 	{
+		// Every start is a potential call of the rate popup, which opens once enough have gathered.
+		int rateCalls = PlayerData.Instance.LoadPotentialRateWindowCalls() + 1;
+		PlayerData.Instance.SavePotentialRateWindowCalls(rateCalls);
+		if (rateWindow == null)
+			rateWindow = assetLoader.LoadRateScreen().GetComponent<RatePopupController>();
+		if (rateWindow.AttemptToShow(rateCalls))
+			PlayerData.Instance.SavePotentialRateWindowCalls(0);
 	}
 	
 	/// <summary>

@@ -10,10 +10,11 @@ public class SoundSetting : Singleton<SoundSetting>
 	private bool musicOn = true;
 	private AudioClip defaultMusic;
 	private AudioSource musicSource;
+	private bool inited;
 
 	public bool SoundOn
 	{
-		get { return soundOn; }
+		get { Init(); return soundOn; }
 	}
 
 	/// <summary>
@@ -21,9 +22,10 @@ public class SoundSetting : Singleton<SoundSetting>
 	/// </summary>
 	public bool MusicOn
 	{
-		get { return musicOn; }
+		get { Init(); return musicOn; }
 		set
 		{
+			Init();
 			musicOn = value;
 			Singleton<PlayerData>.Instance.SaveMusicSetting(value);
 			if (musicOn && musicSource.clip != null)
@@ -39,7 +41,22 @@ public class SoundSetting : Singleton<SoundSetting>
 
 	void Awake()
 	{
-		musicSource = gameObject.AddComponent<AudioSource>();
+		Init();
+	}
+
+	/// <summary>
+	/// Loads the settings and makes the music source, on an object of its own, once: in Awake or at
+	/// the first call that comes before it.
+	/// </summary>
+	void Init()
+	{
+		if (inited)
+		{
+			return;
+		}
+		inited = true;
+		musicSource = new GameObject("Music").AddComponent<AudioSource>();
+		musicSource.transform.parent = transform;
 		musicSource.playOnAwake = false;
 		soundOn = Singleton<PlayerData>.Instance.LoadSoundSetting();
 		musicOn = Singleton<PlayerData>.Instance.LoadMusicSetting();
@@ -47,17 +64,19 @@ public class SoundSetting : Singleton<SoundSetting>
 
 	public void SwitchSoundState()
 	{
-		SwitchSoundState(!soundOn);
+		SwitchSoundState(!SoundOn);
 	}
 
 	public void SwitchSoundState(bool on)
 	{
+		Init();
 		soundOn = on;
 		Singleton<PlayerData>.Instance.SaveSoundSetting(on);
 	}
 
 	public void PlaySound(AudioClip clip)
 	{
+		Init();
 		if (soundOn && clip != null)
 		{
 			Singleton<AudioManager>.Instance.Play(clip);
@@ -66,6 +85,7 @@ public class SoundSetting : Singleton<SoundSetting>
 
 	public void PlaySource(AudioSource source)
 	{
+		Init();
 		if (soundOn)
 		{
 			source.Play();
@@ -88,6 +108,7 @@ public class SoundSetting : Singleton<SoundSetting>
 
 	public void PlayMusic(AudioClip clip, bool loop)
 	{
+		Init();
 		musicSource.clip = clip;
 		musicSource.loop = loop;
 		if (musicOn && clip != null)

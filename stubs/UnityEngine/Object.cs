@@ -32,6 +32,8 @@ public class Object {
 		return Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 	}
 
+	public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
 	public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 		Object clone = Cloner.Clone(original, null);

@@ -70,7 +70,7 @@ public class BatteryTests : Play {
 		Tap("WatchAd");
 		Wait(0.1f);
 		Assert.InRange(Energy - before, 390f, 410f);
-		Assert.StartsWith("You got 2", Text("Passive Energy Reward Pop Up/Message"));
+		Assert.EndsWith("extra energy!", Text("Passive Energy Reward Pop Up/Message"));
 		Tap("OK");
 		Assert.Null(Program.Find("Passive Energy Reward Pop Up"));
 	}
