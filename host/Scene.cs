@@ -59,6 +59,7 @@ public static class Scene {
 		taskManager.tasks = Tasks();
 		LotteryWindowAccess lotteryAccess = Add<LotteryWindowAccess>(Managers);
 		PrerequisiteManager prerequisites = Shop(Managers);
+		InAppManager inApps = InApps(Managers);
 		AchievementPrerequisites(prerequisites);
 		pool.offlineEnergyGenerationController = offline;
 
@@ -95,6 +96,11 @@ public static class Scene {
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
 		loader.tasksWindowPrefabPath = "UI/TasksWindow";
 		loader.rateScreenPrefabPath = "UI/RateScreen";
+		loader.inAppsWindowPrefabPath = "UI/InAppsWindow";
+		loader.inAppGridItemPath = "UI/InAppGridItem";
+		loader.inAppGridEneItemPath = "UI/InAppGridItemEne";
+		inApps.guiAssetLoader = loader;
+		pool.IAPManager = inApps;
 		loader.batteryWindowPrefabPath = "UI/BatteryWindow";
 		loader.passiveEnergyWindowPrefabPath = "UI/PassiveEnergyWindow";
 		loader.passiveEnergyRewardPrefabPath = "UI/PassiveEnergyReward";
@@ -132,6 +138,11 @@ public static class Scene {
 		MenuBarOptionsButton optionsButton = MenuButton<MenuBarOptionsButton>("OptionsButton", menuBar);
 		optionsButton.assetLoader = loader;
 		loader.optionsButton = optionsButton;
+		MenuBarInAppsButton inAppsButton = MenuButton<MenuBarInAppsButton>("InAppsButton", menuBar);
+		inAppsButton.assetLoader = loader;
+		inAppsButton.menuManagerObject = Managers;
+		loader.inAppsButton = inAppsButton;
+		pool.inAppsButton = inAppsButton;
 		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
 		achievementsButton.assetLoader = loader;
 		achievementsButton.menuManagerObject = Managers;
@@ -205,6 +216,7 @@ public static class Scene {
 		Add<EnhancementList>(managers).enhancementsData = new[] {
 			new EnhancementData { name = "CapBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "ClickerBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
+			new EnhancementData { name = "InAppDoubler", enhancementType = EnhancementBase.Type.IAppPercentageEnergyPerClickBonus, bonus = 100f, duration = 600f },
 			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
 		};
 		prerequisites.simplePrerequisites = new[] {
@@ -218,6 +230,38 @@ public static class Scene {
 				new ItemSet.SetItem { itemName = "Cap", requiredLevel = 2 }, new ItemSet.SetItem { itemName = "Tshirt", requiredLevel = 2 } } },
 		};
 		return prerequisites;
+	}
+
+	/// <summary>
+	/// The in-app shop: one product of each effect type, one with a free sample, registered with the
+	/// billing stand-in's catalogue as the plugin's settings would.
+	/// </summary>
+	static InAppManager InApps(GameObject managers) {
+		InAppManager manager = Add<InAppManager>(managers);
+		manager.noAdsItem = Product("No Ads", "noads", 2.99f, InAppProductEffectType.NoAds, oneTime: true);
+		manager.products = new[] {
+			Product("Energy Doubler", "doubler", 0.99f, InAppProductEffectType.EnhancementDriven, activatable: true, enhancement: "InAppDoubler"),
+			Product("Energy Pack", "energypack", 1.99f, InAppProductEffectType.EnergyBoost, energyPercentage: 10f, freeSample: true),
+			Product("X-Ray Goggles", "xraygoggles", 0.99f, InAppProductEffectType.FreeLotteries, charges: 5),
+			Product("Double Energy Now", "doublenow", 1.99f, InAppProductEffectType.CurrentEnergyBoost),
+			Product("Double Production", "doubleeps", 2.99f, InAppProductEffectType.CurrentEPSBoost),
+		};
+		UM_InAppPurchaseManager.InAppProducts.Clear();
+		foreach (InAppProduct p in manager.products.Concat(new[] { manager.noAdsItem })) {
+			UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct {
+				id = p.id, DisplayName = p.name, LocalizedPrice = p.price.ToString("F2") + " $", IsConsumable = !p.isOneTimeItem && !p.isActivatable });
+		}
+		return manager;
+	}
+
+	static InAppProduct Product(string name, string id, float price, InAppProductEffectType type, bool oneTime = false, bool activatable = false,
+			string enhancement = "", float energyPercentage = 0f, int charges = 0, bool freeSample = false) {
+		return new InAppProduct {
+			name = name, id = id, price = price, inAppType = type, isOneTimeItem = oneTime, isActivatable = activatable, iconName = id,
+			effectText = name, hasFreeSample = freeSample,
+			effectType = type == InAppProductEffectType.EnergyBoost ? InAppProduct.InAppEffectClass.EnergyModifier : InAppProduct.InAppEffectClass.Other,
+			typeSpecificData = new InAppProductSpecifics { enhancementName = enhancement, energyPercentage = energyPercentage, chargesAdded = charges },
+		};
 	}
 
 	/// <summary>One achievement of each type; the AchievementManager starts before the prerequisites that name them.</summary>
