@@ -60,12 +60,14 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// The active button or collider of this name, or whose path ends with it ("Window/Close"); else
+	/// The active button or collider of this name (a clone's too), or whose path ends with it
+	/// ("Window/Close"); else
 	/// the button that holds an active label showing it (a shop row by its item's name); else any
 	/// active object of that name.
 	/// </summary>
 	public static GameObject Find(string name) {
-		GameObject[] named = Engine.SceneObjects.Where(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith("/" + name))).ToArray();
+		GameObject[] named = Engine.SceneObjects.Where(g => g.activeInHierarchy
+			&& (g.name == name || g.name == name + "(Clone)" || Path(g).EndsWith("/" + name))).ToArray();
 		GameObject tappable = named.LastOrDefault(g => g.GetComponent<UIButton>() != null || g.GetComponent<Collider2D>() != null);
 		if (tappable != null) { return tappable; }
 		UILabel label = Engine.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UILabel>()).FirstOrDefault(l => l != null && l.text == name);

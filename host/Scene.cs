@@ -58,6 +58,7 @@ public static class Scene {
 		TaskManager taskManager = Add<TaskManager>(Managers);
 		taskManager.tasks = Tasks();
 		LotteryWindowAccess lotteryAccess = Add<LotteryWindowAccess>(Managers);
+		LotteryController lottery = Lottery(Managers);
 		PrerequisiteManager prerequisites = Shop(Managers);
 		InAppManager inApps = InApps(Managers);
 		AchievementPrerequisites(prerequisites);
@@ -96,6 +97,11 @@ public static class Scene {
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
 		loader.tasksWindowPrefabPath = "UI/TasksWindow";
 		loader.rateScreenPrefabPath = "UI/RateScreen";
+		loader.lotteryWindowPrefabPath = "UI/LotteryWindow";
+		loader.lotXRayScreenPrefabPath = "UI/GogglesOffer";
+		loader.noXRayBoardPrefabPath = "UI/NoXRayBoard";
+		lottery.assetLoader = loader;
+		pool.lotteryController = lottery;
 		loader.inAppsWindowPrefabPath = "UI/InAppsWindow";
 		loader.inAppGridItemPath = "UI/InAppGridItem";
 		loader.inAppGridEneItemPath = "UI/InAppGridItemEne";
@@ -181,6 +187,8 @@ public static class Scene {
 		smt.itemShopController = upgrades;
 		smt.progressBar = SpaceBar(hud);
 		click.smt = smt;
+		lottery.modeSwitcher = smt;
+		lottery.lotteryBoxSlidingParent = Obj("LotteryBoxParent").transform;
 		emitter.modeSwitcher = smt;
 		pool.superModeToggle = smt;
 		pool.mainBackground = Obj("MainBackground");
@@ -230,6 +238,29 @@ public static class Scene {
 				new ItemSet.SetItem { itemName = "Cap", requiredLevel = 2 }, new ItemSet.SetItem { itemName = "Tshirt", requiredLevel = 2 } } },
 		};
 		return prerequisites;
+	}
+
+	/// <summary>
+	/// The lottery: a box drops every two minutes (the first after three more on a new game), and
+	/// its three boxes draw from two prizes; the prize pictures by level.
+	/// </summary>
+	static LotteryController Lottery(GameObject managers) {
+		LotteryController lottery = Add<LotteryController>(managers);
+		lottery.droppedLotteryBox = Load<GameObject>("Lottery/DroppedBox");
+		lottery.xrayDronePath = "Lottery/XRayDrone";
+		lottery.timeBetweenLotteries = 120f;
+		lottery.firstLotteryDelay = 180f;
+		lottery.freeWinCount = 2;
+		lottery.prizes = new[] {
+			new LotteryController.EventProbability { prize = new LotteryPrize { name = "Energy", prizeType = LotteryPrize.Type.BonusEnergy,
+				minAward = 10f, maxAward = 100f, minPenalty = 5f, maxPenalty = 50f }, probability = 0.8f },
+			new LotteryController.EventProbability { prize = new LotteryPrize { name = "Big energy", prizeType = LotteryPrize.Type.BonusEnergy,
+				minAward = 100f, maxAward = 1000f, minPenalty = 50f, maxPenalty = 500f }, probability = 0.2f },
+		};
+		LPImageEntry[] images = new[] { -3, -2, -1, 1, 2, 3 }.Select(l => new LPImageEntry { level = (short)l, imageName = "prize" + l }).ToArray();
+		Add<LotteryPrizeImages>(managers).images = images;
+		Add<LotteryPrizeImagesFinal>(managers).images = images;
+		return lottery;
 	}
 
 	/// <summary>

@@ -250,7 +250,8 @@ public class LotteryWindow : MonoBehaviour,
 
             // The completed ad adds the selected box's outcome amount again; on a loss that amount
             // is negative, as SetLabel's Abs shows.
-            EnergyManager.Instance.AddEnergy(selectedPrize.OutcomeAmount);
+            // A win is paid once more; a loss, negative here, is given back.
+            EnergyManager.Instance.AddEnergy(Mathf.Abs(selectedPrize.OutcomeAmount));
         }
     }
 

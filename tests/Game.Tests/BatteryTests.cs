@@ -78,8 +78,7 @@ public class BatteryTests : Play {
 	[Fact]
 	public void WithNoVideoTheNoInternetPopupOpens() {
 		StartAfterTimeAway();
-		// The video fetched at start is used up elsewhere, and no other has come.
-		Heyzap.HZIncentivizedAd.Show();
+		UseUpTheVideo();
 		Tap("WatchAd");
 		Assert.NotNull(Program.Find("No Internet Popup"));
 		Tap("OK");

@@ -79,6 +79,12 @@ public abstract class Play : IDisposable {
 		Engine.Frame(Program.FrameTime);
 	}
 
+	/// <summary>The video fetched at start is used up elsewhere, and no other has come yet.</summary>
+	protected static void UseUpTheVideo() {
+		Heyzap.HZIncentivizedAd.SetDisplayListener(null);
+		Heyzap.HZIncentivizedAd.Show();
+	}
+
 	protected static string Text(string name) { return Program.Find(name).GetComponent<UILabel>().text; }
 
 	protected string SavedPrefs { get { return File.ReadAllText(prefs); } }
