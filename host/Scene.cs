@@ -224,7 +224,7 @@ public static class Scene {
 		Add<EnhancementList>(managers).enhancementsData = new[] {
 			new EnhancementData { name = "CapBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "ClickerBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
-			new EnhancementData { name = "InAppDoubler", enhancementType = EnhancementBase.Type.IAppPercentageEnergyPerClickBonus, bonus = 100f, duration = 600f },
+			new EnhancementData { name = "InAppDoubler", enhancementType = EnhancementBase.Type.IAppPercentageEnergyPerClickBonus, bonus = 2f, duration = 600f },
 			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
 		};
 		prerequisites.simplePrerequisites = new[] {
