@@ -1,7 +1,7 @@
 // Stand-in for the AppLovin SDK: it reports to the listener object, by name, with the SDK's event
 // strings. An interstitial or rewarded video is loaded the frame after it is asked for; showing a
-// loaded one reports it displayed, (for a video) the reward approved, and hidden. Banners only keep
-// whether they are shown. Nothing is drawn.
+// loaded one reports it displayed, (for a video) the reward approved, and hidden. A banner shown is
+// reported loaded. Nothing is drawn.
 using UnityEngine;
 
 public static class AppLovin {
@@ -37,6 +37,9 @@ public static class AppLovin {
 		});
 	}
 
-	public static void ShowAd(float x, float y) { bannerShown = true; }
+	public static void ShowAd(float x, float y) {
+		bannerShown = true;
+		Engine.Later(() => Report("LOADEDBANNER"));
+	}
 	public static void HideAd() { bannerShown = false; }
 }

@@ -1,0 +1,80 @@
+// The ad mediation and its test screen (issue 12): an AdController with the six network
+// controllers beneath it, as a scene would hold them, driven through TestScript's handlers.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AdTests : Play {
+	TestScript screen;
+	readonly List<string> told = new List<string>();
+
+	void StartWithAds(bool withNetworks = true) {
+		Start();
+		Engine.LoadScene(() => {
+			GameObject ads = new GameObject("AdController");
+			ads.AddComponent<AdController>();
+			if (withNetworks) {
+				foreach (System.Type network in new[] { typeof(AdMobController), typeof(ChartboostController), typeof(AppLovinController),
+						typeof(VungleController), typeof(RevMobController), typeof(InMobiController) }) {
+					new GameObject(network.Name, network).transform.parent = ads.transform;
+				}
+			}
+			screen = new GameObject("AdTestScreen").AddComponent<TestScript>();
+		});
+		Wait(1f);
+		AdController.instance.subscribeToAdDoneEvent((s, e) => told.Add("done " + e.adEvent + " " + (s is IAdNetwork n ? n.getName() : "skipped")));
+		AdController.instance.subscribeToRewardDoneEvent((s, e) => told.Add("reward " + ((IAdNetwork)s).getName()));
+		AdController.instance.subscribeToNoAdAvailableEvent((s, e) => told.Add("none " + e.adEvent));
+	}
+
+	[Fact]
+	public void AnInterstitialIsPickedByWeightLoadedShownAndReported() {
+		StartWithAds();
+		// The ad server cannot be reached, so the default weights apply: every fifth call after ten minutes shows.
+		Assert.Contains("404", output.ToString());
+		Wait(600f);
+		screen.LoadInterstitialMAC();
+		Wait(1f);
+		Assert.True(AdController.instance.isAdLoaded(AdController.TypeOfAd.Iterstitial));
+		for (int i = 0; i < 5; i++) { screen.StartInterstitialMAC(); Wait(1f); }
+		Assert.Equal(4, told.Count(t => t == "done Iterstitial skipped"));
+		Assert.Single(told, t => t.StartsWith("done Iterstitial ") && t != "done Iterstitial skipped");
+	}
+
+	[Fact]
+	public void ABannerShowsAndHidesAndARewardVideoReachesItsSubscribers() {
+		StartWithAds();
+		AdController.instance.loadBanner();
+		AdController.instance.showBanner();
+		Wait(6f);
+		AdController.instance.hideBanner();
+		Assert.False(AdController.instance.isAdLoaded(AdController.TypeOfAd.Banner));
+
+		AdController.instance.loadRewardVid();
+		Wait(1f);
+		AdController.instance.showRewardVid();
+		Wait(2f);
+		Assert.Contains(told, t => t.StartsWith("reward "));
+	}
+
+	[Fact]
+	public void WithNoNetworkTheNoAdSubscribersAreTold() {
+		StartWithAds(false);
+		AdController.instance.loadRewardVid();
+		AdController.instance.loadInterstitial();
+		Assert.Equal(new[] { "none RewardVideo", "none Iterstitial" }, told);
+	}
+
+	[Fact]
+	public void UltimateMobilesInterstitialLoadsAndShows() {
+		StartWithAds();
+		bool closed = false;
+		screen.LoadInterstitial();
+		GoogleMobileAd.OnInterstitialClosed = () => closed = true;
+		Wait(0.1f);
+		screen.StartInterstitial();
+		Wait(0.2f);
+		Assert.True(closed);
+	}
+}
