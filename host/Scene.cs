@@ -181,6 +181,17 @@ public static class Scene {
 		ModeSwitchController modeSwitch = Add<ModeSwitchController>(superMode);
 		modeSwitch.cameraObj = Obj("Main Camera");
 		modeSwitch.uiCamObj = Obj("UI Camera", UIRoot);
+		Add<Camera>(modeSwitch.uiCamObj);
+		modeSwitch.spaceModeAssetLoader = Add<SpaceModeAssetLoader>(superMode);
+		modeSwitch.specialModeBackgroundPath = "Backgrounds/Space";
+		modeSwitch.specialModeBackgroundPosition = new Vector3(0f, 50f, 0f);
+		modeSwitch.specialModeMusic = Load<AudioClip>("Music/Space");
+		modeSwitch.switchSound = Load<AudioClip>("Sounds/Switch");
+		modeSwitch.switchBackSound = Load<AudioClip>("Sounds/SwitchBack");
+		modeSwitch.startSlidingSound = Load<AudioClip>("Sounds/Doors");
+		loader.gatePrefabPath = "UI/Gate";
+		smt.superModeClickCriterion = 20;
+		smt.superModeDuration = 20f;
 		modeSwitch.guiAssetLoader = loader;
 		modeSwitch.illuminator = Obj("Illuminator");
 		smt.modeSwitchController = modeSwitch;
