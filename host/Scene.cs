@@ -149,6 +149,29 @@ public static class Scene {
 		inAppsButton.menuManagerObject = Managers;
 		loader.inAppsButton = inAppsButton;
 		pool.inAppsButton = inAppsButton;
+		MenuBarDoubleEnergy x2Button = MenuButton<MenuBarDoubleEnergy>("X2Button", menuBar);
+		x2Button.assetLoader = loader;
+		loader.x2PopupPrefabPath = "UI/X2Popup";
+		DoubleEnergyController doubleEnergy = Add<DoubleEnergyController>(Managers);
+		doubleEnergy.Button = x2Button.gameObject;
+		doubleEnergy.enhSwitch = Add<EnhancementSwitch>(Obj("DoubleEnergySwitch"));
+		doubleEnergy.enhSwitch.enhancementName = "DoubleEnergy";
+		x2Button.dblController = doubleEnergy;
+		// The free booster: its timer, the wheel's two looks and the enhancement it grants.
+		TemporaryCyberelBoosterController booster = Add<TemporaryCyberelBoosterController>(Managers);
+		booster.assetLoader = loader;
+		booster.iapManager = inApps;
+		booster.enhSwitch = Add<EnhancementSwitch>(Obj("BoosterSwitch"));
+		booster.enhSwitch.enhancementName = "WheelBooster";
+		BackgroundObjectSwitcher wheelLook = Add<BackgroundObjectSwitcher>(Obj("WheelLookSwitcher"));
+		wheelLook.instanceName = "wheel";
+		wheelLook.stateAppearanceResourceNames = new[] { "Backgrounds/Wheel0", "Backgrounds/Wheel1" };
+		wheelLook.instantiateAtZero = true;
+		wheelLook.controlledObject = Obj("WheelLook", Wheel);
+		booster.wheelSwitcher = wheelLook;
+		loader.cyberelAdButtonPath = "UI/BoosterButton";
+		loader.cyberelAdButtonScale = Vector3.one;
+		loader.cyberelAdSuggestPath = "UI/BoosterSuggest";
 		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
 		achievementsButton.assetLoader = loader;
 		achievementsButton.menuManagerObject = Managers;
@@ -236,6 +259,10 @@ public static class Scene {
 			new EnhancementData { name = "CapBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "ClickerBonus", enhancementType = EnhancementBase.Type.EnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "InAppDoubler", enhancementType = EnhancementBase.Type.IAppPercentageEnergyPerClickBonus, bonus = 2f, duration = 600f },
+			new EnhancementData { name = "DoubleEnergy", enhancementType = EnhancementBase.Type.AllEnergyMultiplier, bonus = 1f, duration = 600f,
+				incrementType = IncrementType.ExtendDuration, incrementValue = 600f },
+			new EnhancementData { name = "WheelBooster", enhancementType = EnhancementBase.Type.PercentageEnergyPerClickBonus, bonus = 1f, duration = 60f },
+			new EnhancementData { name = "WheelBoosterForever", enhancementType = EnhancementBase.Type.PercentageEnergyPerClickBonus, bonus = 1f },
 			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
 		};
 		prerequisites.simplePrerequisites = new[] {
@@ -287,6 +314,7 @@ public static class Scene {
 			Product("X-Ray Goggles", "xraygoggles", 0.99f, InAppProductEffectType.FreeLotteries, charges: 5),
 			Product("Double Energy Now", "doublenow", 1.99f, InAppProductEffectType.CurrentEnergyBoost),
 			Product("Double Production", "doubleeps", 2.99f, InAppProductEffectType.CurrentEPSBoost),
+			Product("Super Wheel", "cyberel", 4.99f, InAppProductEffectType.EnhancementDriven, oneTime: true, enhancement: "WheelBoosterForever"),
 		};
 		UM_InAppPurchaseManager.InAppProducts.Clear();
 		foreach (InAppProduct p in manager.products.Concat(new[] { manager.noAdsItem })) {

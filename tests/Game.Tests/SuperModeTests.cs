@@ -53,3 +53,81 @@ public class SuperModeTests : Play {
 		Assert.False(Toggle.IsSuperModeActive);
 	}
 }
+
+public class BoostTests : Play {
+	static float EnergyPerClick { get { return EnergyManager.Instance.energyPerClick; } }
+
+	[Fact]
+	public void TheX2VideoStartsOrExtendsDoubleEnergyEightTimesADay() {
+		Start();
+		Wait(1f);
+		Tap("X2Button");
+		Assert.Equal("You can extend this bonus 8 more times today", Text("x2Popup/Stacks"));
+		Tap("WatchAd");
+		Wait(1.1f);
+		Assert.Equal(2f, EnergyPerClick);
+		Assert.Equal("00:09:59", Text("x2Popup/Timer"));
+		Assert.Equal("You can extend this bonus 7 more times today", Text("x2Popup/Stacks"));
+		Tap("WatchAd");
+		Wait(1.1f);
+		Assert.Equal(2f, EnergyPerClick);
+		Assert.StartsWith("00:19:5", Text("x2Popup/Timer"));
+
+		Engine.Quit();
+		PlayerData.Instance.SaveAvailableDoubleEnergyStacks(0);
+		Start();
+		Wait(1f);
+		Assert.Equal(2f, EnergyPerClick);
+		Tap("X2Button");
+		Assert.Equal("CLOSE", Text("x2Popup/WatchAd/Label"));
+		// With none left the button closes the popup: it slides back out of view.
+		Tap("WatchAd");
+		Wait(1f);
+		Assert.Equal(-500f, Program.Find("x2Popup").transform.localPosition.y);
+	}
+
+	[Fact]
+	public void WithNoVideoTheX2PopupSendsToTheNoInternetPopup() {
+		Start();
+		Wait(1f);
+		Tap("X2Button");
+		UseUpTheVideo();
+		Tap("WatchAd");
+		Assert.NotNull(Program.Find("No Internet Popup"));
+		Assert.Equal(1f, EnergyPerClick);
+	}
+
+	[Fact]
+	public void TheFreeBoosterIsOfferedAndItsVideoSwitchesTheWheelUntilItEnds() {
+		Start();
+		Wait(99f);
+		Assert.Null(Program.Find("Cyberel ad button"));
+		Wait(2f);
+		Tap("Cyberel ad button");
+		Tap("WatchVideo");
+		Wait(0.5f);
+		Assert.Equal(2f, EnergyPerClick);
+		Assert.Equal("Wheel1(Clone)", Scene.Wheel.transform.GetChild(0).name);
+		Assert.Null(Program.Find("Cyberel ad suggest window"));
+		Wait(61f);
+		Assert.Equal(1f, EnergyPerClick);
+		Assert.Equal("Wheel0(Clone)", Scene.Wheel.transform.GetChild(0).name);
+	}
+
+	[Fact]
+	public void ClosingTheOfferMakesTheNextWaitLongerAndOwningTheBoosterStopsThem() {
+		Start();
+		Wait(101f);
+		Tap("Cyberel ad button");
+		Tap("Close");
+		Wait(1f);
+		Assert.Equal(36f, PlayerData.Instance.LoadFreeCyberelSuggestTimer());
+		Assert.Null(Program.Find("Cyberel ad suggest window"));
+
+		Engine.Quit();
+		PlayerData.Instance.SaveInAppPurchaseState(true, "Super Wheel");
+		Start();
+		Wait(200f);
+		Assert.Null(Program.Find("Cyberel ad button"));
+	}
+}
