@@ -25,7 +25,7 @@ public class InAppTests : Play {
 	public void TheBoostsShopListsTheStoresProductsWithItsPrices() {
 		OpenShop();
 		Assert.NotNull(Program.Find("Boosts Window"));
-		Assert.Equal(6, Program.Find("Grid").GetComponentsInChildren<InAppGridItem>().Length);
+		Assert.Equal(7, Program.Find("Grid").GetComponentsInChildren<InAppGridItem>().Length);
 		Assert.Equal("0.99 $", Row("Energy Doubler").priceLabel.text);
 		Assert.Equal("2.99 $", Row("No Ads").priceLabel.text);
 	}
