@@ -67,7 +67,7 @@ public static class Program {
 	/// </summary>
 	public static GameObject Find(string name) {
 		GameObject[] named = Engine.SceneObjects.Where(g => g.activeInHierarchy
-			&& (g.name == name || g.name == name + "(Clone)" || Path(g).EndsWith("/" + name))).ToArray();
+			&& (g.name == name || g.name == name + "(Clone)" || name.Contains('/') && Path(g).EndsWith("/" + name))).ToArray();
 		GameObject tappable = named.LastOrDefault(g => g.GetComponent<UIButton>() != null || g.GetComponent<Collider2D>() != null);
 		if (tappable != null) { return tappable; }
 		UILabel label = Engine.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UILabel>()).FirstOrDefault(l => l != null && l.text == name);

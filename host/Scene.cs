@@ -213,7 +213,7 @@ public static class Scene {
 		modeSwitch.switchBackSound = Load<AudioClip>("Sounds/SwitchBack");
 		modeSwitch.startSlidingSound = Load<AudioClip>("Sounds/Doors");
 		loader.gatePrefabPath = "UI/Gate";
-		smt.superModeClickCriterion = 20;
+		smt.superModeClickCriterion = 100;
 		smt.superModeDuration = 20f;
 		modeSwitch.guiAssetLoader = loader;
 		modeSwitch.illuminator = Obj("Illuminator");
@@ -225,7 +225,10 @@ public static class Scene {
 		lottery.lotteryBoxSlidingParent = Obj("LotteryBoxParent").transform;
 		emitter.modeSwitcher = smt;
 		pool.superModeToggle = smt;
-		pool.mainBackground = Obj("MainBackground");
+		// The scenery: the background look controller and the elements and props it drives.
+		pool.mainBackground = Object.Instantiate(Load<GameObject>("Backgrounds/Main"));
+		pool.mainBGController = pool.mainBackground.GetComponentInChildren<BackgroundLookController>();
+		pool.mainBackground.GetComponentInChildren<BackgroundLightningController>().smt = smt;
 		pool.itemGroupsObject = Managers;
 	}
 

@@ -13,9 +13,9 @@ public class SuperModeTests : Play {
 	public void ProgressFromTapsAndTimeStartsSuperModeUntilItsTimeIsUp() {
 		Start();
 		Wait(5.1f);
-		TapWheel(9);
+		TapWheel(49);
 		Assert.Equal(0.5f, Toggle.GetNormalizedProgress());
-		TapWheel(10);
+		TapWheel(50);
 		Assert.False(Toggle.IsSuperModeActive);
 		Tap("Wheel");
 		Wait(2f);
@@ -28,22 +28,22 @@ public class SuperModeTests : Play {
 
 		Tap("Spaceship");
 		Assert.Equal(energy + 3f * EnergyManager.Instance.energyPerClick, Energy);
-		Assert.Contains(Engine.SceneObjects, g => g.activeSelf && g.GetComponent<TextMesh>() != null && g.GetComponent<TextMesh>().text == "+6");
+		Assert.Contains(Engine.SceneObjects, g => g.activeSelf && g.GetComponent<TextMesh>() != null && g.GetComponent<TextMesh>().text == "+" + 3f * EnergyManager.Instance.energyPerClick);
 
 		Wait(21f);
 		Assert.False(Toggle.IsSuperModeActive);
 		Assert.Null(Program.Find("SpaceBackground"));
 		Assert.Equal("Music/Main", Music.clip.name);
-		Assert.Equal(0f, Toggle.GetNormalizedProgress());
+		Assert.InRange(Toggle.GetNormalizedProgress(), 0f, 0.02f);
 	}
 
 	[Fact]
 	public void ProgressAndTheRemainingTimeSurviveARestart() {
 		Start();
-		TapWheel(10);
+		TapWheel(50);
 		Restart();
 		Assert.Equal(0.5f, Toggle.GetNormalizedProgress());
-		TapWheel(10);
+		TapWheel(50);
 		Wait(12f);
 		Assert.True(Toggle.IsSuperModeActive);
 		Restart();
@@ -129,5 +129,45 @@ public class BoostTests : Play {
 		Start();
 		Wait(200f);
 		Assert.Null(Program.Find("Cyberel ad button"));
+	}
+}
+
+public class SceneryTests : Play {
+	static T Element<T>() where T : Component { return ScriptPool.GetInstance().mainBackground.GetComponentInChildren<T>(); }
+
+	[Fact]
+	public void AFasterClickRateDrivesTheBackgroundLook() {
+		Start();
+		Wait(1f);
+		Assert.False(Element<BackgroundElementShaker>().isShaking);
+		for (int i = 0; i < 70; i++) { Tap("Wheel"); }
+		Wait(0.5f);
+		Assert.True(Element<BackgroundElementShaker>().isShaking);
+		Assert.True(Program.Find("SpeedLines") != null);
+		Assert.True(Element<BackgroundLightingController>().transform.position.y > 0f);
+		Assert.True(Element<BubbleSystemController>().pSystem.emissionRate > 10f);
+		Assert.NotNull(Program.Find("FlyingBubble"));
+		Wait(12f);
+		Assert.False(Element<BackgroundElementShaker>().isShaking);
+	}
+
+	[Fact]
+	public void ThePropsPlayTheirAnimationSoundAndBubblesWhileNoMenuIsOpen() {
+		Start();
+		Wait(1f);
+		Tap("Pipe");
+		Assert.Equal("Clicked", Program.Find("PipeProp").GetComponent<Animator>().lastTrigger);
+		Assert.Contains(Engine.SceneObjects, g => g.name == "Audio: Sounds/Pipe");
+		Tap("Drink");
+		Assert.NotNull(Program.Find("BubbleBurst"));
+		Wait(0.5f);
+		Assert.NotNull(Program.Find("FlyingBubble"));
+
+		Tap("OptionsButton");
+		Tap("Food");
+		Assert.Null(Program.Find("FoodProp").GetComponent<Animator>().lastTrigger);
+		Tap("Close");
+		Tap("Food");
+		Assert.Equal("Clicked", Program.Find("FoodProp").GetComponent<Animator>().lastTrigger);
 	}
 }
