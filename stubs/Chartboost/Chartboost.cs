@@ -21,7 +21,9 @@ public static class Chartboost {
 	const int VideoReward = 10;
 	static readonly HashSet<string> cached = new HashSet<string>();
 
-	public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial, didFailToLoadMoreApps, didFailToLoadRewardedVideo;
+	/// <summary>The SDK's answer when it has no ad: a test may give it, as the SDK does on no fill.</summary>
+	public static Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
+	public static event Action<CBLocation, CBImpressionError> didFailToLoadMoreApps, didFailToLoadRewardedVideo;
 	public static event Action<CBLocation> didDismissInterstitial, didCloseInterstitial, didClickInterstitial, didCacheInterstitial, didDisplayInterstitial;
 	public static event Action<CBLocation> didDismissRewardedVideo, didCloseRewardedVideo, didClickRewardedVideo, didCacheRewardedVideo, didDisplayRewardedVideo;
 	public static event Action<CBLocation, int> didCompleteRewardedVideo;

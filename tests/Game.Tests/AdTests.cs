@@ -9,11 +9,12 @@ public class AdTests : Play {
 	TestScript screen;
 	readonly List<string> told = new List<string>();
 
-	void StartWithAds(bool withNetworks = true) {
+	void StartWithAds(bool withNetworks = true, string weights = null) {
 		Start();
 		Engine.LoadScene(() => {
 			GameObject ads = new GameObject("AdController");
-			ads.AddComponent<AdController>();
+			AdController controller = ads.AddComponent<AdController>();
+			if (weights != null) { controller.defaultResponse = weights; }
 			if (withNetworks) {
 				foreach (System.Type network in new[] { typeof(AdMobController), typeof(ChartboostController), typeof(AppLovinController),
 						typeof(VungleController), typeof(RevMobController), typeof(InMobiController) }) {
@@ -56,6 +57,20 @@ public class AdTests : Play {
 		AdController.instance.showRewardVid();
 		Wait(2f);
 		Assert.Contains(told, t => t.StartsWith("reward "));
+	}
+
+	[Fact]
+	public void ANetworkThatKeepsFailingToLoadIsDropped() {
+		StartWithAds(true, "{\"show\":1,\"rate\":1,\"minimum_rate\":0,\"networks\":[{\"name\":\"chartboost\",\"interstitial\":5,\"banner\":0,\"reward_video\":0}]}");
+		for (int fails = 1; fails <= 3; fails++) {
+			screen.LoadInterstitialMAC();
+			Assert.DoesNotContain("none Iterstitial", told);
+			ChartboostSDK.Chartboost.didFailToLoadInterstitial(ChartboostSDK.CBLocation.Default, ChartboostSDK.CBImpressionError.NoAdFound);
+			Wait(0.1f);
+			told.Clear();
+		}
+		screen.LoadInterstitialMAC();
+		Assert.Equal(new[] { "none Iterstitial" }, told);
 	}
 
 	[Fact]
