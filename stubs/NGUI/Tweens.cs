@@ -15,7 +15,6 @@ public abstract class UITweener : MonoBehaviour {
 	float mFactor, mStarted = -1f;
 
 	public Direction direction { get { return mDirection; } }
-	public float tweenFactor { get { return mFactor; } }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }

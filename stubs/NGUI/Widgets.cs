@@ -48,9 +48,7 @@ public class UISprite : UIWidget {
 	public string spriteName = "";
 }
 
-public class UITexture : UIWidget {
-	public Texture2D mainTexture;
-}
+public class UITexture : UIWidget { }
 
 public class UIPanel : MonoBehaviour {
 	public float width = 100f;

@@ -119,6 +119,8 @@ public class AchievementTaskTests : Play {
 		Assert.Equal(1f, EnergyManager.Instance.PeriodicEnergyBonus, 3);
 		Assert.True(Achievement("Worker").Completed);
 		Assert.DoesNotContain("Completed", Text("TaskLabel"));
+		// The next task's reward modifier is worked out and kept for its restarts.
+		Assert.Contains("\"curtaskrewmodifier\"", SavedPrefs);
 	}
 
 	[Fact]

@@ -53,6 +53,9 @@ public class LotteryTests : Play {
 		Assert.Equal(before + prize.OutcomeAmount, Energy, 2);
 		Assert.Equal(CustomFormatter.getFormattedFloatWithMinimumDigits(prize.OutcomeAmount, 2) + "!", Text("Winner/Amount"));
 		Assert.True(Scene.Managers.GetComponent<AchievementManager>().GetAchievementByName("Lucky").Completed);
+		float modifier = LotteryModifierCalculator.Instance.GetModifier();
+		Assert.True(modifier >= 1f);
+		Assert.Equal(10f * modifier, Lottery.prizes[0].prize.minAward, 2);
 
 		Tap("Accept");
 		Assert.Null(Program.Find("Lottery Window"));
