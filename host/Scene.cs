@@ -266,6 +266,7 @@ public static class Scene {
 				incrementType = IncrementType.ExtendDuration, incrementValue = 600f },
 			new EnhancementData { name = "WheelBooster", enhancementType = EnhancementBase.Type.PercentageEnergyPerClickBonus, bonus = 1f, duration = 60f },
 			new EnhancementData { name = "WheelBoosterForever", enhancementType = EnhancementBase.Type.PercentageEnergyPerClickBonus, bonus = 1f },
+			new EnhancementData { name = "GeneratorBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 2f },
 			new EnhancementData { name = "OutfitBonus", enhancementType = EnhancementBase.Type.EnergyPerSecondBonus, bonus = 5f, duration = 30f },
 		};
 		prerequisites.simplePrerequisites = new[] {
@@ -357,7 +358,10 @@ public static class Scene {
 		return new Achievement { name = name, tier = tier, type = type, criterion = criterion, icon = Load<Sprite>("Icons/" + name) };
 	}
 
-	/// <summary>Clicker grants a click bonus; Completionist counts Clicker and Rich done together.</summary>
+	/// <summary>
+	/// Clicker grants a click bonus; Completionist counts Clicker and Rich done together; the
+	/// Generator's fifth level grants a production bonus.
+	/// </summary>
 	static void AchievementPrerequisites(PrerequisiteManager prerequisites) {
 		prerequisites.simplePrerequisites = prerequisites.simplePrerequisites.Concat(new[] {
 			new SimplePrerequisite { identifier = "ClickerDone", enhancementId = "ClickerBonus", prerequisiteType = SimplePrerequisite.Type.AchievementEarned,
@@ -369,7 +373,11 @@ public static class Scene {
 		ComplexPrerequisite firstSteps = (ComplexPrerequisite)RuntimeHelpers.GetUninitializedObject(typeof(ComplexPrerequisite));
 		firstSteps.identifier = "FirstSteps";
 		firstSteps.partPrerequisiteNames = new[] { "ClickerDone", "RichDone" };
-		prerequisites.complexPrerequisites = new[] { firstSteps };
+		ComplexPrerequisite generatorMilestone = (ComplexPrerequisite)RuntimeHelpers.GetUninitializedObject(typeof(ComplexPrerequisite));
+		generatorMilestone.identifier = "GeneratorMilestone";
+		generatorMilestone.partPrerequisiteNames = new[] { "Generator5" };
+		generatorMilestone.enhancementId = "GeneratorBonus";
+		prerequisites.complexPrerequisites = new[] { firstSteps, generatorMilestone };
 	}
 
 	/// <summary>One task of each criterion.</summary>

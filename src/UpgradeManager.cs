@@ -19,6 +19,8 @@ public abstract class UpgradeManager : MonoBehaviour
 	/// </summary>
 	Dictionary<Upgrade, float> shares = new Dictionary<Upgrade, float>();
 
+	PrerequisiteManager prerequisites;
+
 	public event UpgradePurchasedHandler OnUpgradePurchased;
 
 	public abstract float EnergyPerPeriod { get; set; }
@@ -40,6 +42,7 @@ public abstract class UpgradeManager : MonoBehaviour
 		{
 			u.LoadAtLevel();
 		}
+		PollPrerequisites();
 	}
 
 	/// <summary>
@@ -74,6 +77,7 @@ public abstract class UpgradeManager : MonoBehaviour
 		u.level = u.level + 1;
 		ChangeSingleModifier(u, u.level - 1, u.level);
 		u.OnLevelBought();
+		PollPrerequisites();
 
 		if (OnUpgradePurchased != null)
 		{
@@ -100,6 +104,7 @@ public abstract class UpgradeManager : MonoBehaviour
 	/// </summary>
 	public void ApplyPrerequisites(PrerequisiteManager manager)
 	{
+		prerequisites = manager;
 		foreach (Upgrade u in availableItems)
 		{
 			if (!string.IsNullOrEmpty(u.prerequisiteId))
@@ -110,6 +115,22 @@ public abstract class UpgradeManager : MonoBehaviour
 					u.SetPrerequisite(prereq);
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// A building-level prerequisite does not watch its building, so its callers poll: after
+	/// levels change, the complex prerequisites check their parts and grant their enhancements.
+	/// </summary>
+	void PollPrerequisites()
+	{
+		if (prerequisites == null)
+		{
+			return;
+		}
+		foreach (ComplexPrerequisite prereq in prerequisites.complexPrerequisites)
+		{
+			prereq.CheckCompletionStatus();
 		}
 	}
 }

@@ -80,6 +80,19 @@ public class ShopTests : Play {
 	}
 
 	[Fact]
+	public void ABuildingLevelMilestoneGrantsItsEnhancement() {
+		OpenShopWith(1000f);
+		Tap("BuildingsTab");
+		for (int i = 0; i < 4; i++) { Tap("Generator"); }
+		Assert.Equal(4f, EnergyPerSecond);
+		Tap("Generator");
+		// Level 5 is the Generator's enhancement step, doubling its 5, and the milestone adds 2.
+		Assert.Equal(12f, EnergyPerSecond);
+		Restart();
+		Assert.Equal(12f, EnergyPerSecond);
+	}
+
+	[Fact]
 	public void ACompletedItemSetGrantsItsTimedBonus() {
 		OpenShopWith(60f);
 		Tap("Cap");
