@@ -116,6 +116,8 @@ public class MenuBarDoubleEnergy : MenuBarButton
         { 
             poppedUpWindow = assetLoader.LoadX2Popup();
             windowTweener = poppedUpWindow.GetComponent<TweenPosition>();
+            // The popup is loaded at runtime, so its slide reports back here from code, not the inspector.
+            windowTweener.onFinished.Add(new EventDelegate(TurnOffTheWindowWhenDeactivating));
             windowController = poppedUpWindow.GetComponent<x2windowController>(); 
             
             windowController.watchAdButton.controller = dblController;

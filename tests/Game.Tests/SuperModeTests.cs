@@ -80,10 +80,10 @@ public class BoostTests : Play {
 		Assert.Equal(2f, EnergyPerClick);
 		Tap("X2Button");
 		Assert.Equal("CLOSE", Text("x2Popup/WatchAd/Label"));
-		// With none left the button closes the popup: it slides back out of view.
+		// With none left the button closes the popup: it slides back and goes.
 		Tap("WatchAd");
 		Wait(1f);
-		Assert.Equal(-500f, Program.Find("x2Popup").transform.localPosition.y);
+		Assert.Null(Program.Find("x2Popup"));
 	}
 
 	[Fact]
