@@ -92,38 +92,43 @@ public static class Scene {
 		GUIAssetLoader loader = Add<GUIAssetLoader>(UIRoot);
 		loader.quitScreenPrefabPath = "UI/QuitPrompt";
 		loader.optionsWindowPrefabPath = "UI/OptionsWindow";
+		loader.rateScreenPrefabPath = "UI/RateScreen";
 		loader.upgradesWindowPrefabPath = "UI/UpgradesWindow";
 		loader.itemGridItemPath = "UI/ItemGridItem";
 		loader.buildingGridItemPath = "UI/BuildingGridItem";
 		loader.tasksWindowPrefabPath = "UI/TasksWindow";
-		loader.rateScreenPrefabPath = "UI/RateScreen";
+		loader.achievementsWindowPrefabPath = "UI/AchievementsWindow";
+		loader.achiGridItemPath = "UI/AchievementGridItem";
+		loader.achievementPopupPrefabPath = "UI/AchievementToast";
 		loader.lotteryWindowPrefabPath = "UI/LotteryWindow";
 		loader.lotXRayScreenPrefabPath = "UI/GogglesOffer";
 		loader.noXRayBoardPrefabPath = "UI/NoXRayBoard";
-		lottery.assetLoader = loader;
-		pool.lotteryController = lottery;
 		loader.inAppsWindowPrefabPath = "UI/InAppsWindow";
 		loader.inAppGridItemPath = "UI/InAppGridItem";
 		loader.inAppGridEneItemPath = "UI/InAppGridItemEne";
-		inApps.guiAssetLoader = loader;
-		pool.IAPManager = inApps;
 		loader.batteryWindowPrefabPath = "UI/BatteryWindow";
 		loader.passiveEnergyWindowPrefabPath = "UI/PassiveEnergyWindow";
 		loader.passiveEnergyRewardPrefabPath = "UI/PassiveEnergyReward";
 		loader.messagePopupPrefabPath = "UI/MessagePopup";
 		loader.noInternetPopupPrefabPath = "UI/NoInternetPopup";
-		loader.achievementsWindowPrefabPath = "UI/AchievementsWindow";
-		loader.achiGridItemPath = "UI/AchievementGridItem";
-		loader.achievementPopupPrefabPath = "UI/AchievementToast";
+		loader.x2PopupPrefabPath = "UI/X2Popup";
+		loader.cyberelAdButtonPath = "UI/BoosterButton";
+		loader.cyberelAdButtonScale = Vector3.one;
+		loader.cyberelAdSuggestPath = "UI/BoosterSuggest";
+		loader.gatePrefabPath = "UI/Gate";
+		preGame.assetLoader = loader;
+		offline.assetLoader = loader;
 		achievements.assetLoader = loader;
+		lottery.assetLoader = loader;
+		inApps.guiAssetLoader = loader;
+		Managers.GetComponent<ItemManager>().guiAssetLoader = loader;
+		Managers.GetComponent<BuildingManager>().guiAssetLoader = loader;
+		pool.assetLoader = loader;
 		pool.achiManager = achievements;
 		pool.taskManager = taskManager;
 		pool.lotteryWindowAccess = lotteryAccess;
-		Managers.GetComponent<ItemManager>().guiAssetLoader = loader;
-		Managers.GetComponent<BuildingManager>().guiAssetLoader = loader;
-		preGame.assetLoader = loader;
-		pool.assetLoader = loader;
-		offline.assetLoader = loader;
+		pool.lotteryController = lottery;
+		pool.IAPManager = inApps;
 
 		GameObject hud = Obj("HUD", UIRoot);
 		pool.mainEnergyIcon = Obj("EnergyIcon", hud);
@@ -151,12 +156,12 @@ public static class Scene {
 		pool.inAppsButton = inAppsButton;
 		MenuBarDoubleEnergy x2Button = MenuButton<MenuBarDoubleEnergy>("X2Button", menuBar);
 		x2Button.assetLoader = loader;
-		loader.x2PopupPrefabPath = "UI/X2Popup";
 		DoubleEnergyController doubleEnergy = Add<DoubleEnergyController>(Managers);
 		doubleEnergy.Button = x2Button.gameObject;
 		doubleEnergy.enhSwitch = Add<EnhancementSwitch>(Obj("DoubleEnergySwitch"));
 		doubleEnergy.enhSwitch.enhancementName = "DoubleEnergy";
 		x2Button.dblController = doubleEnergy;
+
 		// The free booster: its timer, the wheel's two looks and the enhancement it grants.
 		TemporaryCyberelBoosterController booster = Add<TemporaryCyberelBoosterController>(Managers);
 		booster.assetLoader = loader;
@@ -169,9 +174,6 @@ public static class Scene {
 		wheelLook.instantiateAtZero = true;
 		wheelLook.controlledObject = Obj("WheelLook", Wheel);
 		booster.wheelSwitcher = wheelLook;
-		loader.cyberelAdButtonPath = "UI/BoosterButton";
-		loader.cyberelAdButtonScale = Vector3.one;
-		loader.cyberelAdSuggestPath = "UI/BoosterSuggest";
 		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
 		achievementsButton.assetLoader = loader;
 		achievementsButton.menuManagerObject = Managers;
@@ -212,7 +214,6 @@ public static class Scene {
 		modeSwitch.switchSound = Load<AudioClip>("Sounds/Switch");
 		modeSwitch.switchBackSound = Load<AudioClip>("Sounds/SwitchBack");
 		modeSwitch.startSlidingSound = Load<AudioClip>("Sounds/Doors");
-		loader.gatePrefabPath = "UI/Gate";
 		smt.superModeClickCriterion = 100;
 		smt.superModeDuration = 20f;
 		modeSwitch.guiAssetLoader = loader;
@@ -225,6 +226,7 @@ public static class Scene {
 		lottery.lotteryBoxSlidingParent = Obj("LotteryBoxParent").transform;
 		emitter.modeSwitcher = smt;
 		pool.superModeToggle = smt;
+
 		// The scenery: the background look controller and the elements and props it drives.
 		pool.mainBackground = Object.Instantiate(Load<GameObject>("Backgrounds/Main"));
 		pool.mainBGController = pool.mainBackground.GetComponentInChildren<BackgroundLookController>();
