@@ -77,6 +77,9 @@ public class LotteryTests : Play {
 		Assert.Equal("Left: 1", Lottery.numOfXRaysLabel.text);
 		Assert.All(Boxes, b => Assert.True(b.hintObject.activeSelf));
 		Assert.All(Boxes, b => Assert.Matches("^[+-][0-9]", b.hintLabel.text));
+		// The first lotteries are free wins, so the x-rayed box that may go either way is made a loss.
+		Assert.Contains(Boxes, b => b.hintLabel.text.StartsWith("+"));
+		Assert.Contains(Boxes, b => b.hintLabel.text.StartsWith("-"));
 	}
 
 	[Fact]

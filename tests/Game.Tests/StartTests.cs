@@ -74,8 +74,13 @@ public class StartTests : Play {
 		Start();
 		Escape();
 		Assert.NotNull(Program.Find("Quit Prompt"));
+		// An open popup switches the other controls off.
+		Tap("Wheel");
+		Assert.Equal(0f, Energy);
 		Escape();
 		Assert.Null(Program.Find("Quit Prompt"));
+		Tap("Wheel");
+		Assert.Equal(1f, Energy);
 		Escape();
 		Tap("No");
 		Assert.Null(Program.Find("Quit Prompt"));
