@@ -56,7 +56,7 @@ public static class Program {
 
 	/// <summary>Runs that much game time, 30 frames a second.</summary>
 	public static void Wait(float seconds) {
-		for (int i = 0; i < Math.Round(seconds * 30f); i++) { Engine.Frame(FrameTime); }
+		for (int i = 0; i < Math.Round(seconds * 30f) && !Engine.QuitRequested; i++) { Engine.Frame(FrameTime); }
 	}
 
 	/// <summary>

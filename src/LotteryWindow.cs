@@ -248,9 +248,8 @@ public class LotteryWindow : MonoBehaviour,
 
             SA.Analytics.Google.Manager.Client.Send();
 
-            // The completed ad adds the selected box's outcome amount again; on a loss that amount
-            // is negative, as SetLabel's Abs shows.
-            // A win is paid once more; a loss, negative here, is given back.
+            // The completed ad pays a win once more; a loss, whose amount is negative as SetLabel's
+            // Abs shows, is given back.
             EnergyManager.Instance.AddEnergy(Mathf.Abs(selectedPrize.OutcomeAmount));
         }
     }

@@ -64,9 +64,7 @@ public static class Engine {
 		Time.frameCount++;
 		Input.BeginFrame();
 		foreach (Action a in later.ToList()) { later.Remove(a); a(); }
-		for (List<MonoBehaviour> pending; (pending = Live().Where(b => !b.started).ToList()).Count > 0;) {
-			foreach (MonoBehaviour b in pending) { if (b.live && !b.started) { b.started = true; Call(b, "Start"); } }
-		}
+		RunStarts();
 		foreach (Invocation i in invokes.Where(i => i.at <= Time.time).ToList()) {
 			if (i.owner == null) { invokes.Remove(i); continue; }
 			if (i.rate > 0f) { i.at += i.rate; } else { invokes.Remove(i); }
@@ -81,6 +79,13 @@ public static class Engine {
 			DestroyNow(d.obj);
 		}
 		Input.EndFrame();
+	}
+
+	/// <summary>Start for each live behaviour that has not had it, as Unity does before its first Update or input.</summary>
+	static void RunStarts() {
+		for (List<MonoBehaviour> pending; (pending = Live().Where(b => !b.started).ToList()).Count > 0;) {
+			foreach (MonoBehaviour b in pending) { if (b.live && !b.started) { b.started = true; Call(b, "Start"); } }
+		}
 	}
 
 	/// <summary>Runs an outside service's callback at the start of the next frame, as a native plugin answers later.</summary>
@@ -99,10 +104,11 @@ public static class Engine {
 	public static void Key(KeyCode key) { Input.pendingKeys.Add(key); }
 
 	/// <summary>
-	/// The player's tap on an object: a touch on its 2D collider for one frame, or else what NGUI's
+	/// The player's tap on an object, once the pending Starts have run: a touch on its 2D collider for one frame, or else what NGUI's
 	/// UICamera sends to the object under the finger: OnPress(true), OnPress(false), OnClick.
 	/// </summary>
 	public static void Tap(GameObject target) {
+		RunStarts();
 		if (target.GetComponent<Collider2D>() != null) {
 			Touch(target.transform.position);
 		} else {

@@ -11,7 +11,8 @@ public class LotteryTests : Play {
 	/// <summary>Waits for the box of a new game (three minutes, then the two between lotteries) and opens it.</summary>
 	void OpenFirstLottery() {
 		Start();
-		Wait(301f);
+		// The box drops in the wait's last frame: the tap reaches it after its Start.
+		Wait(300f);
 		Tap("DroppedBox");
 		Wait(1f);
 	}

@@ -93,8 +93,10 @@ public class StartTests : Play {
 		Wait(1f);
 		Escape();
 		Tap("Yes");
-		Wait(3f);
+		Wait(10f);
 		Assert.True(Engine.QuitRequested);
+		// No frame runs once the game has quit.
+		Assert.InRange(Time.time, 1f, 4f);
 		double saved = Singleton<PlayerData>.Instance.LoadLogOffTime();
 		Assert.InRange(saved, PlayerData.TimeSinceEpoch() - 60, PlayerData.TimeSinceEpoch() + 1);
 		Assert.True(Timekeeper.Instance.TimeSinceEpoch > 0);
