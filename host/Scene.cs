@@ -325,7 +325,7 @@ public static class Scene {
 		UM_InAppPurchaseManager.InAppProducts.Clear();
 		foreach (InAppProduct p in manager.products.Concat(new[] { manager.noAdsItem })) {
 			UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct {
-				id = p.id, DisplayName = p.name, LocalizedPrice = p.price.ToString("F2") + " $", IsConsumable = !p.isOneTimeItem && !p.isActivatable });
+				id = p.id, DisplayName = p.name, LocalizedPrice = p.price.ToString("F2") + " $", IsConsumable = !p.isOneTimeItem });
 		}
 		return manager;
 	}

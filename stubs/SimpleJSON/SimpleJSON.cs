@@ -12,7 +12,7 @@ public class JSONNode {
 	public JSONNode this[int index] { get { return new JSONNode(node is JsonArray a && index >= 0 && index < a.Count ? a[index] : null); } }
 
 	public string Value { get { return node is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : node == null ? "" : node.ToJsonString(); } }
-	public bool AsBool { get { return node is JsonValue v && (v.TryGetValue(out bool b) ? b : bool.TryParse(Value, out b) && b); } }
+	public bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : Value.Length > 0; } }
 	public int AsInt { get { return node is JsonValue v && (v.TryGetValue(out int i) || int.TryParse(Value, out i)) ? i : 0; } }
 	public JSONArray AsArray { get { return new JSONArray(node as JsonArray ?? new JsonArray()); } }
 }

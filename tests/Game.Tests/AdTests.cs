@@ -49,7 +49,10 @@ public class AdTests : Play {
 		AdController.instance.loadBanner();
 		AdController.instance.showBanner();
 		Wait(6f);
+		// With the default weights one of the four banner networks shows it.
+		Assert.True(BannerOnScreen());
 		AdController.instance.hideBanner();
+		Assert.False(BannerOnScreen());
 		Assert.False(AdController.instance.isAdLoaded(AdController.TypeOfAd.Banner));
 
 		AdController.instance.loadRewardVid();
@@ -57,6 +60,11 @@ public class AdTests : Play {
 		AdController.instance.showRewardVid();
 		Wait(2f);
 		Assert.Contains(told, t => t.StartsWith("reward "));
+	}
+
+	static bool BannerOnScreen() {
+		return AdMobController.registerdBanners.Values.Any(b => b.IsOnScreen) || RevMobController.registerdBanners.Values.Any(b => b.shown)
+			|| AppLovin.bannerShown || InMobiAndroid.bannerShown;
 	}
 
 	[Fact]

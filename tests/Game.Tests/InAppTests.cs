@@ -58,12 +58,20 @@ public class InAppTests : Play {
 		BuyPaid("Energy Doubler");
 		Assert.Equal(2f, EnergyManager.Instance.energyPerClick);
 		Assert.True(Row("Energy Doubler").soldArtSet.activeSelf);
+		Assert.Equal("Active", Row("Energy Doubler").priceLabel.text);
 		Wait(100f);
+		Assert.Equal("08:20", Row("Energy Doubler").priceLabel.text);
 		Restart();
-		Wait(0.1f);
+		Tap("InAppsButton");
+		Wait(2f);
 		Assert.Equal(2f, EnergyManager.Instance.energyPerClick);
-		Wait(501f);
+		Assert.Matches("^08:[0-5][0-9]$", Row("Energy Doubler").priceLabel.text);
+		Wait(499f);
 		Assert.Equal(1f, EnergyManager.Instance.energyPerClick);
+		// Super mode came meanwhile and closed the shop; reopened, the row offers the product again.
+		Tap("InAppsButton");
+		Assert.Equal("0.99 $", Row("Energy Doubler").priceLabel.text);
+		Assert.True(Row("Energy Doubler").button.enabled);
 	}
 
 	[Fact]
