@@ -81,11 +81,12 @@ public static class Program {
 		return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 	}
 
-	/// <summary>Each active object that has a label or sprite, with its text or sprite name.</summary>
+	/// <summary>Each active object that has a label or sprite, with its text or sprite name; a disabled button is marked.</summary>
 	public static string Show() {
 		var lines = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g =>
 			g.GetComponents<UILabel>().Select(l => Path(g) + ": \"" + l.text + "\"")
-			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]")));
+			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]"
+				+ (g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled ? " (disabled)" : ""))));
 		return string.Concat(lines.Select(l => l + "\n"));
 	}
 }

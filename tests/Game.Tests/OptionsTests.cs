@@ -6,6 +6,12 @@ using Xunit;
 public class OptionsTests : Play {
 	static AudioSource Music { get { return Scene.Managers.GetComponentsInChildren<AudioSource>().Single(); } }
 
+	/// <summary>Only the row's button that changes the option is enabled: Off while it is on.</summary>
+	static void AssertRowShows(string row, bool on) {
+		Assert.Equal(!on, Program.Find(row + "/On").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(on, Program.Find(row + "/Off").GetComponent<UIButton>().isEnabled);
+	}
+
 	[Fact]
 	public void TheOptionsButtonOpensAndClosesTheWindowWithoutItsSocialAndCheatPanels() {
 		Start();
@@ -23,8 +29,17 @@ public class OptionsTests : Play {
 		Start();
 		Assert.True(Music.isPlaying);
 		Tap("OptionsButton");
+		AssertRowShows("Music", true);
+		AssertRowShows("Sound", true);
+		// The button of the current state changes nothing.
+		Tap("Sound/On");
+		Assert.True(SoundSetting.Instance.SoundOn);
 		Tap("Music/Off");
 		Assert.False(Music.isPlaying);
+		AssertRowShows("Music", false);
+		Tap("Sound/Off");
+		Assert.False(SoundSetting.Instance.SoundOn);
+		AssertRowShows("Sound", false);
 		Tap("Sound/Off");
 		Assert.False(SoundSetting.Instance.SoundOn);
 		Tap("Close");
@@ -36,9 +51,13 @@ public class OptionsTests : Play {
 		Assert.False(SoundSetting.Instance.SoundOn);
 		Assert.False(Music.isPlaying);
 		Tap("OptionsButton");
+		AssertRowShows("Music", false);
+		AssertRowShows("Sound", false);
 		Tap("Music/On");
 		Tap("Sound/On");
 		Assert.True(Music.isPlaying);
+		AssertRowShows("Music", true);
+		AssertRowShows("Sound", true);
 		Tap("Close");
 		Assert.Contains(Engine.SceneObjects, g => g.name == "Audio: Sounds/Click");
 	}
@@ -52,17 +71,21 @@ public class OptionsTests : Play {
 		Tap("OptionsButton");
 		Tap("Connection/Off");
 		Assert.False(SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.IsConnected);
-		Assert.False(Program.Find("Connection/Off").GetComponent<UIButton>().isEnabled);
+		AssertRowShows("Connection", false);
+		AssertRowShows("Notifications", true);
+		Tap("Notifications/On");
 		Tap("Notifications/Off");
 		Assert.False(Scene.Managers.GetComponent<LocalNotificationController>().AllowNotifications);
+		AssertRowShows("Notifications", false);
 
 		// Initialize connects on every start; the kept choice shows in the toggle.
 		Restart();
 		Wait(5.1f);
 		Assert.False(PlayerData.Instance.LoadConnectionStatus());
 		Tap("OptionsButton");
-		Assert.True(Program.Find("Connection/On").GetComponent<UIButton>().isEnabled);
+		AssertRowShows("Connection", false);
 		Assert.False(Scene.Managers.GetComponent<LocalNotificationController>().AllowNotifications);
+		AssertRowShows("Notifications", false);
 	}
 
 	[Fact]
