@@ -81,12 +81,20 @@ public static class Program {
 		return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 	}
 
-	/// <summary>Each active object that has a label or sprite, with its text or sprite name; a disabled button is marked.</summary>
+	/// <summary>
+	/// Each active object that has a label or sprite, with its text or sprite name and its colour
+	/// when that is not white; a disabled button is marked.
+	/// </summary>
 	public static string Show() {
 		var lines = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g =>
-			g.GetComponents<UILabel>().Select(l => Path(g) + ": \"" + l.text + "\"")
-			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]"
+			g.GetComponents<UILabel>().Select(l => Path(g) + ": \"" + l.text + "\"" + Tint(l))
+			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]" + Tint(s)
 				+ (g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled ? " (disabled)" : ""))));
 		return string.Concat(lines.Select(l => l + "\n"));
+	}
+
+	static string Tint(UIWidget w) {
+		Color c = w.color;
+		return c.r == 1f && c.g == 1f && c.b == 1f ? "" : string.Format(CultureInfo.InvariantCulture, " (colour {0:F2} {1:F2} {2:F2})", c.r, c.g, c.b);
 	}
 }

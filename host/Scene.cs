@@ -187,12 +187,17 @@ public static class Scene {
 		TaskUIController taskUI = Add<TaskUIController>(taskLine);
 		taskUI.manager = taskManager;
 		taskUI.MWProgressLabel = Label("TaskLabel", taskLine);
-		Add<TweenColor>(taskUI.MWProgressLabel.gameObject).enabled = false;
+		// A complete task blinks: the label and the Tasks button go to gold and back.
+		foreach (GameObject blinking in new[] { taskUI.MWProgressLabel.gameObject, tasksButton.gameObject }) {
+			TweenColor blink = Add<TweenColor>(blinking);
+			blink.to = new Color(1f, 0.8f, 0f);
+			blink.style = UITweener.Style.PingPong;
+			blink.tweenGroup = 2;
+			blink.enabled = false;
+		}
 		taskUI.MenuOptionObject = tasksButton.gameObject;
-		TweenColor blink = Add<TweenColor>(tasksButton.gameObject);
-		blink.tweenGroup = 2;
-		blink.enabled = false;
 		taskUI.MenuOptionTweener = Add<UIPlayTween>(tasksButton.gameObject);
+		taskUI.MenuOptionTweener.tweenGroup = 2;
 		taskUI.completionParticle = Load<GameObject>("Effects/ClaimParticle");
 		taskUI.clickSoundOnComplete = Load<AudioClip>("Sounds/Claim");
 		taskUI.clickSoundOnIncomplete = Load<AudioClip>("Sounds/Fail");

@@ -18,16 +18,28 @@ public class AchievementGridItem : MonoBehaviour
 	public GameObject rightHalf;
 
 	private static string progressFormat = "{0}/{1}";
+	private Achievement left, right;
 
 	public void SetLeftAchievment(Achievement a)
 	{
-		Show(a, leftDescription, leftProgress, leftIcon);
+		left = a;
+		Update();
 	}
 
 	public void SetRightAchievment(Achievement a)
 	{
 		rightHalf.SetActive(true);
-		Show(a, rightDescription, rightProgress, rightIcon);
+		right = a;
+		Update();
+	}
+
+	/// <summary>
+	/// The window is kept between opens, so the rows follow their achievements while it is shown.
+	/// </summary>
+	void Update()
+	{
+		if (left != null) Show(left, leftDescription, leftProgress, leftIcon);
+		if (right != null) Show(right, rightDescription, rightProgress, rightIcon);
 	}
 
 	void Show(Achievement a, UILabel description, UILabel progress, UISprite icon)

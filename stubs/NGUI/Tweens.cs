@@ -1,12 +1,16 @@
 // Stand-in for NGUI's tweeners: each runs from `from` to `to` over `duration` seconds of game time
-// while enabled, in its direction, then stops and runs its onFinished list. UIPlayTween plays the
-// tweeners of its target that share its group.
+// while enabled, in its direction; in style Once it then stops and runs its onFinished list, in
+// Loop it starts over, in PingPong it turns back. UIPlayTween plays the tweeners of its target
+// that share its group.
 using System.Collections.Generic;
 using System.Linq;
 using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
+	public enum Style { Once, Loop, PingPong }
+
+	public Style style = Style.Once;
 	public float duration = 1f;
 	public float delay;
 	public int tweenGroup;
@@ -35,7 +39,12 @@ public abstract class UITweener : MonoBehaviour {
 		float step = duration > 0f ? Time.deltaTime / duration : 1f;
 		mFactor = Mathf.Clamp01(mFactor + (mDirection == Direction.Forward ? step : -step));
 		OnUpdate(mFactor);
-		if (mDirection == Direction.Forward ? mFactor >= 1f : mFactor <= 0f) {
+		if (mDirection == Direction.Forward ? mFactor < 1f : mFactor > 0f) { return; }
+		if (style == Style.Loop) {
+			mFactor = 1f - mFactor;
+		} else if (style == Style.PingPong) {
+			mDirection = mDirection == Direction.Forward ? Direction.Reverse : Direction.Forward;
+		} else {
 			enabled = false;
 			EventDelegate.Execute(onFinished);
 		}

@@ -57,16 +57,24 @@ public class AchievementTaskTests : Play {
 	}
 
 	[Fact]
-	public void TheAchievementsWindowListsThemTwoToARow() {
+	public void TheAchievementsWindowListsThemTwoToARowWithCurrentProgress() {
 		Start();
 		Wait(1f);
-		TapWheel(10);
 		Tap("AchievementsButton");
-		Assert.Equal("Total: 1/7 completed", Text("Total/Label"));
 		AchievementGridItem[] rows = Program.Find("Normal/Grid").GetComponentsInChildren<AchievementGridItem>();
 		Assert.Equal(4, rows.Length);
 		Assert.Same(rows[1], rows[0].bottomNeighbour);
 		Assert.False(rows[3].rightHalf.activeSelf);
+		Assert.Equal("0/10", rows[0].leftProgress.text);
+		// The window is kept between opens; its rows show the progress made meanwhile.
+		Tap("Close");
+		TapWheel(3);
+		Tap("AchievementsButton");
+		Assert.Equal("3/10", rows[0].leftProgress.text);
+		Tap("Close");
+		TapWheel(7);
+		Tap("AchievementsButton");
+		Assert.Equal("Total: 1/7 completed", Text("Total/Label"));
 		Assert.Equal("Completed", rows[0].leftProgress.text);
 	}
 
@@ -107,6 +115,14 @@ public class AchievementTaskTests : Play {
 	public void ClaimingACompleteTaskPaysOverTwoSecondsAndPicksTheNext() {
 		StartWithTask(0);
 		TapWheel(5);
+		// The complete task blinks: the task line's colour keeps changing past its first pass.
+		UILabel line = Program.Find("TaskLabel").GetComponent<UILabel>();
+		Wait(1.5f);
+		Color blinking = line.color;
+		Assert.NotEqual(Color.white, blinking);
+		Assert.NotEqual(Color.white, Program.Find("TasksButton").GetComponent<UISprite>().color);
+		Wait(0.3f);
+		Assert.NotEqual(blinking, line.color);
 		Tap("TasksButton");
 		float before = Energy;
 		Tap("Claim");
@@ -119,6 +135,10 @@ public class AchievementTaskTests : Play {
 		Assert.Equal(1f, EnergyManager.Instance.PeriodicEnergyBonus, 3);
 		Assert.True(Achievement("Worker").Completed);
 		Assert.DoesNotContain("Completed", Text("TaskLabel"));
+		// The next task does not blink.
+		Wait(1f);
+		Assert.Equal(Color.white, line.color);
+		Assert.Equal(Color.white, Program.Find("TasksButton").GetComponent<UISprite>().color);
 		// The next task's reward modifier is worked out and kept for its restarts.
 		Assert.Contains("\"curtaskrewmodifier\"", SavedPrefs);
 	}
