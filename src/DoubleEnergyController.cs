@@ -87,6 +87,7 @@ public class DoubleEnergyController : MonoBehaviour {
 
         if (DateTime.Compare(DateTime.Today.Date, lastDate.Date) > 0) {
             availableStacks = maxStacks;
+            Singleton<PlayerData>.Instance.SaveAvailableDoubleEnergyStacks (availableStacks, true);
             lastDate = DateTime.Today;
 		} else {
 			availableStacks = Singleton<PlayerData>.Instance.LoadAvailableDoubleEnergyStacks();

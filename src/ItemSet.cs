@@ -49,9 +49,16 @@ public class ItemSet : IEnhancementHost
         enhancementOnCompletion = EnhancementList.GetEnhancementByName(enhancementName, this);
     }
 
+    /// <summary>
+    /// A timed bonus granted at an earlier start resumes with the time it had left, and one that
+    /// has run out (-1) is not granted again; a set never granted gets it in full.
+    /// </summary>
     private void OnPrerequisiteCompleted()
     {
-        if(enhancementOnCompletion != null) enhancementOnCompletion.ApplyEffect();
+        if(enhancementOnCompletion == null) return;
+        float timeRemainder = PlayerData.Instance.LoadItemSetTempRewardStatus(setName);
+        if (timeRemainder > 0) enhancementOnCompletion.ApplyEffectFromTime(timeRemainder);
+        else if (timeRemainder == 0) enhancementOnCompletion.ApplyEffect();
     }
 
     [Serializable]

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Starts the battery, and on a start after time away offers the energy earned meanwhile at the
+/// Starts the battery, and on a start after time away charges it and offers the energy earned meanwhile at the
 /// passive rate saved at log-off, through the passive-energy window. Accepting pays it; a watched
 /// video pays a bonus on top.
 /// </summary>
@@ -24,12 +24,15 @@ public class OfflineEnergyGenerator : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An unknown time away (-1) earns nothing.
+	/// The battery charges for the time away at its rate, up to its capacity. An unknown time away
+	/// (-1) earns nothing.
 	/// </summary>
 	void OnTimesKnown(double timeSinceEpoch, double lastLogOffTime, double timeAway)
 	{
 		if (timeAway > 0)
 		{
+			BatteryController battery = Singleton<BatteryController>.Instance;
+			battery.Charge((float)(battery.ChargeRate * timeAway));
 			offlineEnergy = (float)(Singleton<PlayerData>.Instance.LoadOfflineEpsLevel() * timeAway);
 			if (offlineEnergy > 0f)
 			{

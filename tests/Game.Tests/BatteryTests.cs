@@ -54,8 +54,10 @@ public class BatteryTests : Play {
 	}
 
 	[Fact]
-	public void EnergyEarnedWhileAwayIsOfferedAndPaidOnAccepting() {
+	public void TimeAwayChargesTheBatteryAndItsEnergyIsOfferedAndPaidOnAccepting() {
 		StartAfterTimeAway();
+		Assert.Equal(100f / 60f, Battery.CurrentAmount, 1);
+		Assert.Equal(100f / 60f / 30f, Program.Find("BatteryBar").GetComponent<UIProgressBar>().value, 2);
 		Assert.InRange(float.Parse(Text("Amount")), 195f, 205f);
 		float before = Energy;
 		Tap("Accept");

@@ -93,7 +93,7 @@ public class ShopTests : Play {
 	}
 
 	[Fact]
-	public void ACompletedItemSetGrantsItsTimedBonus() {
+	public void ACompletedItemSetGrantsItsTimedBonusOnce() {
 		OpenShopWith(60f);
 		Tap("Cap");
 		Tap("Cap");
@@ -101,7 +101,16 @@ public class ShopTests : Play {
 		Assert.Equal(0f, EnergyPerSecond);
 		Tap("Tshirt");
 		Assert.Equal(5f, EnergyPerSecond);
-		Wait(31f);
+		Wait(10f);
+		// A restart resumes the bonus with the time it had left; once run out it is not granted again.
+		Restart();
+		Assert.Equal(5f, EnergyPerSecond);
+		Wait(19f);
+		Assert.Equal(5f, EnergyPerSecond);
+		Wait(2f);
+		Assert.Equal(0f, EnergyPerSecond);
+		Restart();
+		Wait(1f);
 		Assert.Equal(0f, EnergyPerSecond);
 	}
 

@@ -84,6 +84,17 @@ public class BoostTests : Play {
 		Tap("WatchAd");
 		Wait(1f);
 		Assert.Null(Program.Find("x2Popup"));
+
+		// A new day refills the stacks, and the refill is kept for the day's next start (with the
+		// rate popup, due by then, answered).
+		Engine.Quit();
+		PlayerData.Instance.SaveDoubleEnergyCheckDate(System.DateTime.Today.AddDays(-1));
+		PlayerData.Instance.SaveRatingStatus(false);
+		Start();
+		Restart();
+		Wait(1f);
+		Tap("X2Button");
+		Assert.Equal("You can extend this bonus 8 more times today", Text("x2Popup/Stacks"));
 	}
 
 	[Fact]
