@@ -83,13 +83,16 @@ public static class Program {
 
 	/// <summary>
 	/// Each active object that has a label or sprite, with its text or sprite name and its colour
-	/// when that is not white; a disabled button is marked.
+	/// when that is not white; a disabled button is marked. A world sprite that is drawn and the
+	/// last animation an animator was told to play show too.
 	/// </summary>
 	public static string Show() {
 		var lines = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g =>
 			g.GetComponents<UILabel>().Select(l => Path(g) + ": \"" + l.text + "\"" + Tint(l))
 			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]" + Tint(s)
-				+ (g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled ? " (disabled)" : ""))));
+				+ (g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled ? " (disabled)" : "")))
+			.Concat(g.GetComponents<SpriteRenderer>().Where(r => r.enabled).Select(r => Path(g) + ": [" + (r.sprite == null ? "" : r.sprite.name) + "]"))
+			.Concat(g.GetComponents<Animator>().Where(a => a.lastTrigger != null).Select(a => Path(g) + ": plays " + a.lastTrigger)));
 		return string.Concat(lines.Select(l => l + "\n"));
 	}
 

@@ -219,7 +219,7 @@ public static class Scene {
 		modeSwitch.switchSound = Load<AudioClip>("Sounds/Switch");
 		modeSwitch.switchBackSound = Load<AudioClip>("Sounds/SwitchBack");
 		modeSwitch.startSlidingSound = Load<AudioClip>("Sounds/Doors");
-		smt.superModeClickCriterion = 100;
+		smt.superModeClickCriterion = 150;
 		smt.superModeDuration = 20f;
 		modeSwitch.guiAssetLoader = loader;
 		modeSwitch.illuminator = Obj("Illuminator");

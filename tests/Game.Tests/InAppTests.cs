@@ -68,8 +68,7 @@ public class InAppTests : Play {
 		Assert.Matches("^08:[0-5][0-9]$", Row("Energy Doubler").priceLabel.text);
 		Wait(499f);
 		Assert.Equal(1f, EnergyManager.Instance.energyPerClick);
-		// Super mode came meanwhile and closed the shop; reopened, the row offers the product again.
-		Tap("InAppsButton");
+		// The row offers the product again.
 		Assert.Equal("0.99 $", Row("Energy Doubler").priceLabel.text);
 		Assert.True(Row("Energy Doubler").button.enabled);
 	}

@@ -13,9 +13,9 @@ public class SuperModeTests : Play {
 	public void ProgressFromTapsAndTimeStartsSuperModeUntilItsTimeIsUp() {
 		Start();
 		Wait(5.1f);
-		TapWheel(49);
+		TapWheel(74);
 		Assert.Equal(0.5f, Toggle.GetNormalizedProgress());
-		TapWheel(50);
+		TapWheel(74);
 		Assert.False(Toggle.IsSuperModeActive);
 		Tap("Wheel");
 		Wait(2f);
@@ -40,10 +40,10 @@ public class SuperModeTests : Play {
 	[Fact]
 	public void ProgressAndTheRemainingTimeSurviveARestart() {
 		Start();
-		TapWheel(50);
+		TapWheel(75);
 		Restart();
 		Assert.Equal(0.5f, Toggle.GetNormalizedProgress());
-		TapWheel(50);
+		TapWheel(75);
 		Wait(12f);
 		Assert.True(Toggle.IsSuperModeActive);
 		Restart();
@@ -160,6 +160,24 @@ public class SceneryTests : Play {
 		Assert.NotNull(Program.Find("FlyingBubble"));
 		Wait(12f);
 		Assert.False(Element<BackgroundElementShaker>().isShaking);
+	}
+
+	static int Flashes() { return Engine.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith("Lightning(Clone)")); }
+
+	[Fact]
+	public void AFastSpellMakesTheFoodFallAndFlashesThatGoOut() {
+		Start();
+		Wait(1f);
+		int flashes = 0;
+		for (int i = 0; i < 130; i++) { Tap("Wheel"); flashes = System.Math.Max(flashes, Flashes()); }
+		// At most a flash a frame, each lit for a moment.
+		Assert.InRange(flashes, 1, 15);
+		Wait(3f);
+		Assert.False(ScriptPool.GetInstance().superModeToggle.IsSuperModeActive);
+		Assert.Equal("Fall", Element<FallingFoodController>().fallingAnimator.lastTrigger);
+		// Once the click rate has gone down, every flash is out.
+		Wait(10f);
+		Assert.Equal(0, Flashes());
 	}
 
 	[Fact]
