@@ -2,9 +2,9 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Starts the battery, and on a start after time away charges it and offers the energy earned meanwhile at the
-/// passive rate saved at log-off, through the passive-energy window. Accepting pays it; a watched
-/// video pays a bonus on top.
+/// Starts the battery, and on a start after time away charges it and offers the energy earned
+/// meanwhile at the passive rate saved at log-off, through the passive-energy window. Accepting
+/// pays it; a watched video pays a bonus on top.
 /// </summary>
 public class OfflineEnergyGenerator : MonoBehaviour
 {

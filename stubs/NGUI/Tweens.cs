@@ -1,14 +1,13 @@
 // Stand-in for NGUI's tweeners: each runs from `from` to `to` over `duration` seconds of game time
 // while enabled, in its direction; in style Once it then stops and runs its onFinished list, in
-// Loop it starts over, in PingPong it turns back. UIPlayTween plays the tweeners of its target
-// that share its group.
+// PingPong it turns back. UIPlayTween plays the tweeners of its target that share its group.
 using System.Collections.Generic;
 using System.Linq;
 using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
 	public float duration = 1f;
@@ -40,9 +39,7 @@ public abstract class UITweener : MonoBehaviour {
 		mFactor = Mathf.Clamp01(mFactor + (mDirection == Direction.Forward ? step : -step));
 		OnUpdate(mFactor);
 		if (mDirection == Direction.Forward ? mFactor < 1f : mFactor > 0f) { return; }
-		if (style == Style.Loop) {
-			mFactor = 1f - mFactor;
-		} else if (style == Style.PingPong) {
+		if (style == Style.PingPong) {
 			mDirection = mDirection == Direction.Forward ? Direction.Reverse : Direction.Forward;
 		} else {
 			enabled = false;

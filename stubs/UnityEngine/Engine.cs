@@ -104,8 +104,9 @@ public static class Engine {
 	public static void Key(KeyCode key) { Input.pendingKeys.Add(key); }
 
 	/// <summary>
-	/// The player's tap on an object, once the pending Starts have run: a touch on its 2D collider for one frame, or else what NGUI's
-	/// UICamera sends to the object under the finger: OnPress(true), OnPress(false), OnClick.
+	/// The player's tap on an object, once the pending Starts have run: a touch on its 2D collider
+	/// for one frame, or else what NGUI's UICamera sends to the object under the finger:
+	/// OnPress(true), OnPress(false), OnClick.
 	/// </summary>
 	public static void Tap(GameObject target) {
 		RunStarts();

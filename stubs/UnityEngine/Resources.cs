@@ -2,9 +2,9 @@
 // Resources/<path>.json into an inactive template object; art asked for by a path that has no file
 // is a blank placeholder named by that path. A view holds a name, an active flag, a tag, a local
 // position and scale, a list of components (a "type", or a "script" for a component that has a
-// field named type, and the serialized field values) and its children; a value that refers to an object or component of the same view names its path inside
-// the view ("" is the root; "path#Type" picks a component by type), and any other reference names
-// a Resources path.
+// field named type, and the serialized field values) and its children; a value that refers to an
+// object or component of the same view names its path inside the view ("" is the root;
+// "path#Type" picks a component by type), and any other reference names a Resources path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,8 +56,7 @@ public static class Resources {
 		var pending = new List<(Component, JsonElement, GameObject)>();
 		GameObject root = Build(doc.RootElement, null, "", paths, pending);
 		foreach ((Component c, JsonElement values, GameObject r) in pending) {
-			string classKey = values.TryGetProperty("script", out _) ? "script" : "type";
-			foreach (JsonProperty p in values.EnumerateObject().Where(p => p.Name != classKey)) {
+			foreach (JsonProperty p in values.EnumerateObject().Where(p => p.Name != ClassKey(values))) {
 				var field = Cloner.SerializedFields(c.GetType()).FirstOrDefault(f => f.Name == p.Name);
 				if (field == null) { throw new InvalidDataException(file + ": " + c.GetType().Name + " has no serialized field " + p.Name); }
 				field.SetValue(c, Read(p.Value, field.FieldType, paths));
@@ -65,6 +64,9 @@ public static class Resources {
 		}
 		return root;
 	}
+
+	/// <summary>The key that names a component's class: "script" where the component has a field named type.</summary>
+	static string ClassKey(JsonElement component) { return component.TryGetProperty("script", out _) ? "script" : "type"; }
 
 	static GameObject Build(JsonElement node, Transform parent, string path, Dictionary<string, GameObject> paths,
 			List<(Component, JsonElement, GameObject)> pending) {
@@ -77,7 +79,7 @@ public static class Resources {
 		if (node.TryGetProperty("scale", out JsonElement scale)) { g.transform.localScale = (Vector3)Read(scale, typeof(Vector3), paths); }
 		if (node.TryGetProperty("components", out JsonElement components)) {
 			foreach (JsonElement c in components.EnumerateArray()) {
-				Type type = Cloner.FindType((c.TryGetProperty("script", out JsonElement script) ? script : c.GetProperty("type")).GetString());
+				Type type = Cloner.FindType(c.GetProperty(ClassKey(c)).GetString());
 				pending.Add((g.AddComponent(type), c, g));
 			}
 		}
