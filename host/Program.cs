@@ -1,5 +1,6 @@
-// The start: builds the main scene, starts the time-server stand-in and runs frames at 30 a
-// second of game time while it reads the player's commands from standard input, one a line.
+// The start: starts the time-server stand-in and the loading scene, which loads the main scene (or,
+// with the argument adtest, builds the ad test screen), and runs frames at 30 a second of game time
+// while it reads the player's commands from standard input, one a line.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -8,11 +9,16 @@ using UnityEngine;
 public static class Program {
 	public const float FrameTime = 1f / 30f;
 
-	public static int Main() {
+	public static int Main(string[] args) {
 		using TimeServer timeServer = new TimeServer();
 		Environment.SetEnvironmentVariable("http_proxy", timeServer.Url);
-		Scene.Build();
-		Engine.Frame(FrameTime);
+		if (args.Contains("adtest")) {
+			Scene.BuildAdTest();
+			Engine.Frame(FrameTime);
+		} else {
+			Scene.BuildLoading();
+			while (Application.loadedLevelName != "Main") { Engine.Frame(FrameTime); }
+		}
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
 			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);

@@ -14,6 +14,43 @@ public static class Scene {
 		Engine.LoadScene(BuildObjects);
 	}
 
+	/// <summary>
+	/// The game's first scene, its loading screen: LoadLevel loads level 1, the main scene, once its
+	/// delay has passed.
+	/// </summary>
+	public static void BuildLoading() {
+		Engine.Reset();
+		Engine.RegisterLevel(1, "Main", BuildObjects);
+		Engine.LoadScene(() => {
+			LoadLevel loader = Add<LoadLevel>(Obj("Loading"));
+			loader.level = 1;
+			loader.auto = true;
+			loader.loadText = Add<TextMesh>(Obj("LoadingText", loader.gameObject));
+		});
+	}
+
+	/// <summary>
+	/// The ad test screen: an AdController with the six network controllers beneath it, and a
+	/// button for each of TestScript's handlers.
+	/// </summary>
+	public static void BuildAdTest() {
+		Engine.Reset();
+		Engine.LoadScene(() => {
+			GameObject ads = Obj("AdController");
+			Add<AdController>(ads);
+			foreach (System.Type network in new[] { typeof(AdMobController), typeof(ChartboostController), typeof(AppLovinController),
+					typeof(VungleController), typeof(RevMobController), typeof(InMobiController) }) {
+				Obj(network.Name, ads).AddComponent(network);
+			}
+			TestScript screen = Add<TestScript>(Obj("AdTestScreen"));
+			foreach (string handler in new[] { "LoadInterstitial", "StartInterstitial", "LoadInterstitialMAC", "StartInterstitialMAC" }) {
+				GameObject button = Obj(handler, screen.gameObject);
+				Add<UILabel>(button).text = handler;
+				Add<UIButton>(button).onClick.Add(new EventDelegate(screen, handler));
+			}
+		});
+	}
+
 	static GameObject Obj(string name, GameObject parent = null, string tag = null) {
 		GameObject g = new GameObject(name);
 		if (parent != null) { g.transform.SetParent(parent.transform, false); }

@@ -1,7 +1,7 @@
 // Stand-in for the Chartboost SDK: an interstitial or rewarded video is cached the frame after it is
 // asked for; showing a cached one tells the listeners it was displayed, (for a video) completed
 // with its reward, and dismissed and closed, and it must be cached again. Showing one that is not
-// cached fails to load. Nothing is drawn.
+// cached fails to load. Nothing is drawn: a shown interstitial prints a line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,6 +39,7 @@ public static class Chartboost {
 	public static void showInterstitial(CBLocation location) {
 		Engine.Later(() => {
 			if (!cached.Remove("inter" + location)) { didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound); return; }
+			Debug.Log("Chartboost: interstitial shown and closed");
 			didDisplayInterstitial?.Invoke(location);
 			didDismissInterstitial?.Invoke(location);
 			didCloseInterstitial?.Invoke(location);

@@ -1,6 +1,6 @@
 // Stand-in for the InMobi SDK through Prime31's Android plugin: an interstitial is loaded the frame
 // after it is asked for; showing a loaded one dismisses it and it must be loaded again; a banner
-// request succeeds. Nothing is drawn.
+// request succeeds. Nothing is drawn: a shown interstitial prints a line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +29,7 @@ public static class InMobiAndroid {
 	public static void showInterstitial() {
 		if (!interstitialLoaded) { return; }
 		interstitialLoaded = false;
+		Debug.Log("InMobi: interstitial shown and closed");
 		Engine.Later(InMobiAndroidManager.InterstitialDismissed);
 	}
 }

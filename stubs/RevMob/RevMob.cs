@@ -1,6 +1,7 @@
 // Stand-in for the RevMob SDK: it reports to the listener object, by name, as the SDK does. A
 // fullscreen ad or banner is received the frame after it is created; showing a received fullscreen
-// ad reports it displayed and closed, and it must be created again. Nothing is drawn.
+// ad reports it displayed and closed, and it must be created again. Nothing is drawn: a shown
+// fullscreen ad prints a line.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,6 +37,7 @@ public class RevMob {
 		Engine.Later(() => {
 			if (!fullscreenReceived) { Report("AdDidFail", "Fullscreen"); return; }
 			fullscreenReceived = false;
+			Debug.Log("RevMob: fullscreen ad shown and closed");
 			Report("AdDisplayed", "Fullscreen");
 			Report("UserClosedTheAd", "Fullscreen");
 		});

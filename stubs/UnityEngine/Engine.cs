@@ -44,6 +44,7 @@ public static class Engine {
 	static readonly List<(Object obj, float at)> doomed = new List<(Object obj, float at)>();
 	static bool loading;
 	static readonly List<Action> later = new List<Action>();
+	static readonly Dictionary<int, (string name, Action build)> levels = new Dictionary<int, (string name, Action build)>();
 	static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 	internal sealed class Invocation {
@@ -143,6 +144,16 @@ public static class Engine {
 		foreach (GameObject g in objects.Where(g => (object)g.transform.parent == null).ToList()) { Refresh(g); }
 	}
 
+	/// <summary>The host's scene of this build index, as Unity's build settings list it, for Application.LoadLevelAsync.</summary>
+	public static void RegisterLevel(int index, string name, Action build) { levels[index] = (name, build); }
+
+	/// <summary>The registered level replaces every object of the last scene.</summary>
+	internal static void LoadLevel(int index) {
+		foreach (GameObject g in objects.Where(g => (object)g.transform.parent == null).ToList()) { DestroyNow(g); }
+		Application.loadedLevelName = levels[index].name;
+		LoadScene(levels[index].build);
+	}
+
 	/// <summary>Destroys every object of the last scene, as loading a scene does, and starts time at zero.</summary>
 	public static void Reset() {
 		// An object made while the last ones are destroyed (a singleton asked for in OnDestroy) goes too.
@@ -156,6 +167,7 @@ public static class Engine {
 		Time.time = 0f;
 		Time.timeScale = 1f;
 		QuitRequested = false;
+		Application.loadedLevelName = "";
 		Input.Clear();
 		PlayerPrefs.Reload();
 	}

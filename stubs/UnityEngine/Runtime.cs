@@ -25,16 +25,15 @@ public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, L
 public static class Application {
 	public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 	public static int targetFrameRate { get; set; } = 30;
-	public static string loadedLevelName { get; private set; } = "";
+	public static string loadedLevelName { get; internal set; } = "";
 	public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
 	public static void ExternalEval(string script) { Console.WriteLine("ExternalEval " + script); }
 	public static void Quit() { Engine.Quit(); }
-	/// <summary>Scenes are built by the host: the level named here is only recorded as loaded.</summary>
-	public static AsyncOperation LoadLevelAsync(string name) {
-		loadedLevelName = name;
+	/// <summary>The level that the host registered under this index replaces the scene at the start of the next frame.</summary>
+	public static AsyncOperation LoadLevelAsync(int index) {
+		Engine.Later(() => Engine.LoadLevel(index));
 		return new AsyncOperation();
 	}
-	public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync("Level " + index); }
 }
 
 public static class Screen {

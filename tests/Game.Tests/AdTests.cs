@@ -1,5 +1,5 @@
-// The ad mediation and its test screen (issue 12): an AdController with the six network
-// controllers beneath it, as a scene would hold them, driven through TestScript's handlers.
+// The ad mediation and its test screen (issues 12, 24): the host's ad test scene, an AdController
+// with the six network controllers beneath it, driven through TestScript's handlers.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,20 +9,13 @@ public class AdTests : Play {
 	TestScript screen;
 	readonly List<string> told = new List<string>();
 
-	void StartWithAds(bool withNetworks = true, string weights = null) {
-		Start();
-		Engine.LoadScene(() => {
-			GameObject ads = new GameObject("AdController");
-			AdController controller = ads.AddComponent<AdController>();
-			if (weights != null) { controller.defaultResponse = weights; }
-			if (withNetworks) {
-				foreach (System.Type network in new[] { typeof(AdMobController), typeof(ChartboostController), typeof(AppLovinController),
-						typeof(VungleController), typeof(RevMobController), typeof(InMobiController) }) {
-					new GameObject(network.Name, network).transform.parent = ads.transform;
-				}
-			}
-			screen = new GameObject("AdTestScreen").AddComponent<TestScript>();
+	/// <summary>The ad test scene; the weights, when given, stand for the ad server's answer, read once its request has failed.</summary>
+	void StartWithAds(string weights = null) {
+		Start(() => {
+			Scene.BuildAdTest();
+			if (weights != null) { AdController.instance.defaultResponse = weights; }
 		});
+		screen = Object.FindObjectOfType<TestScript>();
 		Wait(1f);
 		AdController.instance.subscribeToAdDoneEvent((s, e) => told.Add("done " + e.adEvent + " " + (s is IAdNetwork n ? n.getName() : "skipped")));
 		AdController.instance.subscribeToRewardDoneEvent((s, e) => told.Add("reward " + ((IAdNetwork)s).getName()));
@@ -35,10 +28,10 @@ public class AdTests : Play {
 		// The ad server cannot be reached, so the default weights apply: every fifth call after ten minutes shows.
 		Assert.Contains("404", output.ToString());
 		Wait(600f);
-		screen.LoadInterstitialMAC();
+		Tap("LoadInterstitialMAC");
 		Wait(1f);
 		Assert.True(AdController.instance.isAdLoaded(AdController.TypeOfAd.Iterstitial));
-		for (int i = 0; i < 5; i++) { screen.StartInterstitialMAC(); Wait(1f); }
+		for (int i = 0; i < 5; i++) { Tap("StartInterstitialMAC"); Wait(1f); }
 		Assert.Equal(4, told.Count(t => t == "done Iterstitial skipped"));
 		Assert.Single(told, t => t.StartsWith("done Iterstitial ") && t != "done Iterstitial skipped");
 	}
@@ -69,7 +62,7 @@ public class AdTests : Play {
 
 	[Fact]
 	public void ANetworkThatKeepsFailingToLoadIsDropped() {
-		StartWithAds(true, "{\"show\":1,\"rate\":1,\"minimum_rate\":0,\"networks\":[{\"name\":\"chartboost\",\"interstitial\":5,\"banner\":0,\"reward_video\":0}]}");
+		StartWithAds("{\"show\":1,\"rate\":1,\"minimum_rate\":0,\"networks\":[{\"name\":\"chartboost\",\"interstitial\":5,\"banner\":0,\"reward_video\":0}]}");
 		for (int fails = 1; fails <= 3; fails++) {
 			screen.LoadInterstitialMAC();
 			Assert.DoesNotContain("none Iterstitial", told);
@@ -83,7 +76,7 @@ public class AdTests : Play {
 
 	[Fact]
 	public void WithNoNetworkTheNoAdSubscribersAreTold() {
-		StartWithAds(false);
+		StartWithAds("{\"show\":1,\"rate\":1,\"minimum_rate\":0,\"networks\":[{\"name\":\"absent\",\"interstitial\":5,\"banner\":5,\"reward_video\":5}]}");
 		AdController.instance.loadRewardVid();
 		AdController.instance.loadInterstitial();
 		Assert.Equal(new[] { "none RewardVideo", "none Iterstitial" }, told);
@@ -93,10 +86,10 @@ public class AdTests : Play {
 	public void UltimateMobilesInterstitialLoadsAndShows() {
 		StartWithAds();
 		bool closed = false;
-		screen.LoadInterstitial();
+		Tap("LoadInterstitial");
 		GoogleMobileAd.OnInterstitialClosed = () => closed = true;
 		Wait(0.1f);
-		screen.StartInterstitial();
+		Tap("StartInterstitial");
 		Wait(0.2f);
 		Assert.True(closed);
 	}

@@ -49,13 +49,13 @@ public abstract class Play : IDisposable {
 	}
 
 	/// <summary>
-	/// Starts the game as the host does: the scene, then one frame. The game's own classes (those
-	/// outside a namespace) get back the static values they had before the first test, as in a new
-	/// process.
+	/// Starts the game as the host does: the scene (the main scene unless another builder is
+	/// given), then one frame. The game's own classes (those outside a namespace) get back the
+	/// static values they had before the first test, as in a new process.
 	/// </summary>
-	protected void Start() {
+	protected void Start(Action build = null) {
 		foreach (KeyValuePair<FieldInfo, object> f in initialStatics) { f.Key.SetValue(null, f.Value); }
-		Scene.Build();
+		(build ?? Scene.Build)();
 		Engine.Frame(Program.FrameTime);
 	}
 

@@ -1,5 +1,5 @@
-// The start (issue 4): launch, tapping the wheel, passive income, saving, the back key and the
-// log-off time.
+// The start (issues 4, 24): the loading screen, launch, tapping the wheel, passive income, saving,
+// the back key and the log-off time.
 using SA.Analytics.Google;
 using UnityEngine;
 using Xunit;
@@ -16,6 +16,17 @@ public class StartTests : Play {
 		Restart();
 		Assert.False(GameStatus.Instance.IsNewGameSession());
 		Assert.Contains("EVENT game_run/launched/2", Manager.Client.sent);
+	}
+
+	[Fact]
+	public void TheLoadingScreenLoadsTheMainSceneOnceItsDelayHasPassed() {
+		Start(Scene.BuildLoading);
+		Wait(0.5f);
+		Assert.Null(GameObject.Find("Managers"));
+		Wait(0.5f);
+		Assert.Null(GameObject.Find("Loading"));
+		Tap("Wheel");
+		Assert.Equal("1", Text("EnergyLabel"));
 	}
 
 	[Fact]
