@@ -89,8 +89,8 @@ public static class Program {
 
 	/// <summary>
 	/// Each active object that has a label or sprite, with its text or sprite name and its colour
-	/// when that is not white; a disabled button is marked. A world sprite that is drawn and the
-	/// last animation an animator was told to play show too.
+	/// when that is not white; a disabled button is marked. A world sprite that is drawn, the
+	/// last animation an animator was told to play and a particle system that is on show too.
 	/// </summary>
 	public static string Show() {
 		var lines = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g =>
@@ -98,7 +98,8 @@ public static class Program {
 			.Concat(g.GetComponents<UISprite>().Select(s => Path(g) + ": [" + s.spriteName + "]" + Tint(s)
 				+ (g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled ? " (disabled)" : "")))
 			.Concat(g.GetComponents<SpriteRenderer>().Where(r => r.enabled).Select(r => Path(g) + ": [" + (r.sprite == null ? "" : r.sprite.name) + "]"))
-			.Concat(g.GetComponents<Animator>().Where(a => a.lastTrigger != null).Select(a => Path(g) + ": plays " + a.lastTrigger)));
+			.Concat(g.GetComponents<Animator>().Where(a => a.lastTrigger != null).Select(a => Path(g) + ": plays " + a.lastTrigger))
+			.Concat(g.GetComponents<ParticleSystem>().Select(p => Path(g) + ": particles, " + p.emissionRate + " a second")));
 		return string.Concat(lines.Select(l => l + "\n"));
 	}
 

@@ -101,7 +101,8 @@ public static class Scene {
 		AchievementPrerequisites(prerequisites);
 		pool.offlineEnergyGenerationController = offline;
 
-		// The hamster, its wheel and the click listener.
+		// The hamster, its wheel and the click listener. The hamster runs with the taps: its
+		// animator and its faces, one for each band of speed.
 		Hamster = Obj("Hamster", null, "Hamster");
 		ItemAttachment parts = Add<ItemAttachment>(Hamster);
 		parts.armBack = Obj("ArmBack", Hamster);
@@ -109,12 +110,29 @@ public static class Scene {
 		parts.body = Obj("Body", Hamster);
 		parts.armFront = Obj("ArmFront", Hamster);
 		parts.legFront = Obj("LegFront", Hamster);
+		HamsterManager hamsterManager = Add<HamsterManager>(Hamster);
+		hamsterManager.hamsterAnimator = Add<Animator>(Hamster);
+		hamsterManager.facePicker = Add<FacePicker>(Hamster);
+		hamsterManager.facePicker.faces = new[] { "Calm", "Running", "Sprinting" }.Select(name => {
+			GameObject face = Obj(name, Hamster);
+			Add<SpriteRenderer>(face).sprite = Load<Sprite>("Faces/" + name);
+			return face;
+		}).ToArray();
+		hamsterManager.facePicker.speedThresholds = new[] { 0.3f, 1f, 100f };
+		HamsterRunAnimationTrigger run = Add<HamsterRunAnimationTrigger>(Hamster);
+		pool.hamsterAnimationController = run;
 		Wheel = Obj("Wheel");
 		Add<Collider2D>(Wheel);
+		Add<HamsterWheelManager>(Wheel);
 		Wheel.transform.localScale = new Vector3(4f, 4f, 1f);
 		GameObject clickObject = Obj("HamsterClickListener", null, "HamsterCL");
 		ClickListener click = Add<ClickListener>(clickObject);
-		click.hwheelGo = Wheel;
+
+		// The main background: its manager hands the wheel's look, here a placeholder, to the
+		// background switchers.
+		GameObject mainBackground = Object.Instantiate(Load<GameObject>("Backgrounds/Main"));
+		mainBackground.GetComponent<MainBackgroundManager>().switchableTargets = new[] { Obj("WheelLook", Wheel) };
+		pool.mainBGController = mainBackground.GetComponentInChildren<BackgroundLookController>();
 
 		GameObject emitterObject = Obj("EnergyEmitter");
 		EnergyOnClickEmitter emitter = Add<EnergyOnClickEmitter>(emitterObject);
@@ -209,8 +227,10 @@ public static class Scene {
 		wheelLook.instanceName = "wheel";
 		wheelLook.stateAppearanceResourceNames = new[] { "Backgrounds/Wheel0", "Backgrounds/Wheel1" };
 		wheelLook.instantiateAtZero = true;
-		wheelLook.controlledObject = Obj("WheelLook", Wheel);
+		Add<BackgroundObjectSwitcherDispatcher>(wheelLook.gameObject).objectPairs = new[] {
+			new BackgroundObjectSwitcherDispatcher.SwitcherObjectPair { switcher = wheelLook } };
 		booster.wheelSwitcher = wheelLook;
+		run.wheelBos = wheelLook;
 		MenuBarAchievementsButton achievementsButton = MenuButton<MenuBarAchievementsButton>("AchievementsButton", menuBar);
 		achievementsButton.assetLoader = loader;
 		achievementsButton.menuManagerObject = Managers;
@@ -264,15 +284,14 @@ public static class Scene {
 		smt.itemShopController = upgrades;
 		smt.progressBar = SpaceBar(hud);
 		click.smt = smt;
+		run.modeSwitcher = smt;
 		lottery.modeSwitcher = smt;
 		lottery.lotteryBoxSlidingParent = Obj("LotteryBoxParent").transform;
 		emitter.modeSwitcher = smt;
 		pool.superModeToggle = smt;
 
 		// The scenery: the background look controller and the elements and props it drives.
-		pool.mainBackground = Object.Instantiate(Load<GameObject>("Backgrounds/Main"));
-		pool.mainBGController = pool.mainBackground.GetComponentInChildren<BackgroundLookController>();
-		pool.mainBackground.GetComponentInChildren<BackgroundLightningController>().smt = smt;
+		mainBackground.GetComponentInChildren<BackgroundLightningController>().smt = smt;
 		pool.itemGroupsObject = Managers;
 	}
 

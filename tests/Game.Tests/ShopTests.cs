@@ -9,6 +9,7 @@ public class ShopTests : Play {
 	static string RowText(string name, string part) { return Row(name).transform.Cast<Transform>().First(t => t.name == part).GetComponent<UILabel>().text; }
 	static float EnergyPerClick { get { return EnergyManager.Instance.energyPerClick; } }
 	static float EnergyPerSecond { get { return EnergyManager.Instance.PeriodicEnergyBonus; } }
+	static SpriteRenderer HeadPicture { get { return Scene.Hamster.transform.Cast<Transform>().First(t => t.name == "Head").GetComponentInChildren<SpriteRenderer>(); } }
 
 	void OpenShopWith(float energy) {
 		Start();
@@ -41,8 +42,7 @@ public class ShopTests : Play {
 		Assert.Equal("12", RowText("Cap", "Price"));
 		Assert.Equal(2f, EnergyPerClick);
 		Assert.Equal(1, Row("Cap").GetComponentsInChildren<SpacedProgressBar>()[0].squares.Count(s => s.activeSelf));
-		SpriteRenderer picture = Scene.Hamster.transform.Cast<Transform>().First(t => t.name == "Head").GetComponentInChildren<SpriteRenderer>();
-		Assert.Equal("Clothing/Cap", picture.sprite.name);
+		Assert.Equal("Clothing/Cap", HeadPicture.sprite.name);
 
 		Tap("Cap");
 		Assert.Equal("1", RowText("Cap", "Level"));
@@ -50,7 +50,7 @@ public class ShopTests : Play {
 
 		Restart();
 		Assert.Equal(2f, EnergyPerClick);
-		Assert.NotNull(Scene.Hamster.GetComponentInChildren<SpriteRenderer>());
+		Assert.NotNull(HeadPicture);
 	}
 
 	[Fact]

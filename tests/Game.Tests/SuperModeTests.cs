@@ -1,4 +1,4 @@
-// Super mode, the x2 boost, the free booster and the scenery (issue 9).
+// Super mode, the x2 boost, the free booster and the scenery (issues 9, 23).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -160,6 +160,23 @@ public class SceneryTests : Play {
 		Assert.NotNull(Program.Find("FlyingBubble"));
 		Wait(12f);
 		Assert.False(Element<BackgroundElementShaker>().isShaking);
+	}
+
+	[Fact]
+	public void TheHamsterRunsWithTheTapsItsFaceAndTheWheelsSparksFollow() {
+		Start();
+		Wait(1f);
+		for (int i = 0; i < 25; i++) { Tap("Wheel"); }
+		Wait(1f);
+		string screen = Program.Show();
+		Assert.Contains("Hamster/Sprinting: [Faces/Sprinting]", screen);
+		Assert.DoesNotContain("Hamster/Calm", screen);
+		Assert.Contains("Wheel/Wheel0(Clone)/Sparks: particles", screen);
+		Wait(15f);
+		screen = Program.Show();
+		Assert.Contains("Hamster/Calm: [Faces/Calm]", screen);
+		Assert.DoesNotContain("Hamster/Sprinting", screen);
+		Assert.DoesNotContain("Sparks", screen);
 	}
 
 	static int Flashes() { return Engine.SceneObjects.Count(g => g.activeInHierarchy && g.name.StartsWith("Lightning(Clone)")); }
