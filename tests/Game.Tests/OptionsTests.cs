@@ -1,4 +1,4 @@
-// Options, sound and music, game services, the rate popup and the small buttons (issue 10).
+// Options, sound and music, game services, the rate popup and the small buttons (issues 10, 25).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -111,6 +111,15 @@ public class OptionsTests : Play {
 		Assert.Contains("Rate us?", output.ToString());
 		Assert.Null(Program.Find("Rate Screen"));
 		Assert.False(RatePopupController.ShouldShow);
+	}
+
+	[Fact]
+	public void TheRatePopupsCloseButtonPutsItOffUntilLater() {
+		for (int i = 0; i < 3; i++) { Restart(); Wait(1f); }
+		Tap("Close");
+		Assert.Null(Program.Find("Rate Screen"));
+		for (int i = 0; i < 3; i++) { Restart(); Wait(1f); }
+		Assert.NotNull(Program.Find("Rate Screen"));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
-// Super mode, the x2 boost, the free booster and the scenery (issues 9, 23).
+// Super mode with the spaceship's hamster, the x2 boost, the free booster and the scenery (issues 9,
+// 23, 25).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,24 @@ public class SuperModeTests : Play {
 		Assert.Null(Program.Find("SpaceBackground"));
 		Assert.Equal("Music/Main", Music.clip.name);
 		Assert.InRange(Toggle.GetNormalizedProgress(), 0f, 0.02f);
+	}
+
+	[Fact]
+	public void TheSpaceshipsHamsterWearsTheHatBoughtAndChangesWithIt() {
+		Start();
+		EnergyManager.Instance.AddEnergy(200f);
+		Tap("UpgradesButton");
+		Tap("Cap");
+		Tap("UpgradesButton");
+		TapWheel(150);
+		Wait(3f);
+		Assert.Contains("Spaceship/Ship/Hamster/Head/Cap_SMA: [Clothing/Cap]", Program.Show());
+		Tap("UpgradesButton");
+		Tap("Cap");
+		Tap("Helmet");
+		string screen = Program.Show();
+		Assert.Contains("Spaceship/Ship/Hamster/Head/Helmet_SMA: [Clothing/Helmet]", screen);
+		Assert.DoesNotContain("Cap_SMA", screen);
 	}
 
 	[Fact]
