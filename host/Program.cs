@@ -14,11 +14,11 @@ public static class Program {
 		Environment.SetEnvironmentVariable("http_proxy", timeServer.Url);
 		if (args.Contains("adtest")) {
 			Scene.BuildAdTest();
-			Engine.Frame(FrameTime);
 		} else {
 			Scene.BuildLoading();
 			while (Application.loadedLevelName != "Main") { Engine.Frame(FrameTime); }
 		}
+		Engine.Frame(FrameTime);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
 			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);

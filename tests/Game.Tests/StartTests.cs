@@ -1,5 +1,7 @@
-// The start (issues 4, 24): the loading screen, launch, tapping the wheel, passive income, saving,
+// The start (issues 4, 24, 28): the loading screen, the host's first command, launch, tapping the wheel, passive income, saving,
 // the back key and the log-off time.
+using System;
+using System.IO;
 using SA.Analytics.Google;
 using UnityEngine;
 using Xunit;
@@ -27,6 +29,16 @@ public class StartTests : Play {
 		Assert.Null(GameObject.Find("Loading"));
 		Tap("Wheel");
 		Assert.Equal("1", Text("EnergyLabel"));
+	}
+
+	[Fact]
+	public void TheHostsFirstCommandFindsTheMainSceneStartedAndTheStoreAnswered() {
+		Start(() => { });
+		string proxy = Environment.GetEnvironmentVariable("http_proxy");
+		Console.SetIn(new StringReader("tap InAppsButton\nshow\nquit\n"));
+		Program.Main(new string[0]);
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		Assert.Contains("Boosts Window/Grid/InAppRow(Clone)/Name: \"No Ads\"", output.ToString());
 	}
 
 	[Fact]
