@@ -1,5 +1,5 @@
-// The start (issues 4, 24, 28): the loading screen, the host's first command, launch, tapping the wheel, passive income, saving,
-// the back key and the log-off time.
+// The start (issues 4, 24, 28): the loading screen, the host's first command, launch, tapping the
+// wheel, passive income, saving, the back key and the log-off time.
 using System;
 using System.IO;
 using SA.Analytics.Google;
