@@ -107,7 +107,7 @@ public class AchievementManager : MonoBehaviour, IMenuManager {
 		Achievement foundAchi = telviViaAchiDict[id];
 		// Acts only when the local state differs from the reported unlock state.
 		if(foundAchi.IsComplete()!=unlockedStatus) {
-			if(foundAchi.IsComplete()) { // only case left is checked to be at true
+			if(unlockedStatus) { // only case left is checked to be at true
 				foundAchi.Complete();
 			}
 		}

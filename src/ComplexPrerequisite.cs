@@ -15,8 +15,8 @@ public class ComplexPrerequisite : IEnhancementHost, IPrerequisite
 	public string [] partPrerequisiteNames;
 	
 	/// <summary>
-	/// The base part is added and subscribed here, then SubscribeForOnChangedEvents subscribes all
-	/// parts again, so the base part's changes reach this object twice.
+	/// The base part is added and subscribed here; SubscribeForOnChangedEvents subscribes each part
+	/// once.
 	/// </summary>
 	public ComplexPrerequisite (string id, IPrerequisite basePrereq, string enhancementId = "")
 	{
@@ -75,6 +75,7 @@ public class ComplexPrerequisite : IEnhancementHost, IPrerequisite
 	{
 		foreach (var prereq in partPrerequisites)
 		{
+			prereq.OnStatusChanged -= FireLocalStatusChangedEvent;
 			prereq.OnStatusChanged += FireLocalStatusChangedEvent;
 		}
 	}
@@ -119,12 +120,12 @@ public class ComplexPrerequisite : IEnhancementHost, IPrerequisite
 	}
 	
 	/// <summary>
-	/// The enhancement is applied on either direction of change; it is never removed here.
+	/// The enhancement is applied when the prerequisite becomes met; it is never removed here.
 	/// </summary>
 	void OnComplete()
 	{
 		FireStatusChangedEvent();
-		if (enhancement != null)
+		if (enhancement != null && IsMet())
 			enhancement.ApplyEffect();
 	}
 }

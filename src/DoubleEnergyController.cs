@@ -70,6 +70,7 @@ public class DoubleEnergyController : MonoBehaviour {
 	}
 
     private void OnEffectEnd(string name) {
+		enhActive = false;
 		ChangeButtonState(false);
 	}
 

@@ -62,6 +62,7 @@ public class EnhancementBase : IEnhancement {
         duration = time;
         if (duration <= 0)
         {
+            duration = origDuration;
             return;
         }
         ApplyEffect();

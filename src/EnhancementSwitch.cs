@@ -97,6 +97,7 @@ public class EnhancementSwitch : MonoBehaviour, IEnhancementHost { // Controls t
 
 	public void Activate() {
 		Initialize();
+		if(controlledEnhancement == null) return;
 
 		// A repeat activation while running goes through Increment rather than applying the bonus
 		// a second time.
@@ -114,6 +115,7 @@ public class EnhancementSwitch : MonoBehaviour, IEnhancementHost { // Controls t
 
 	public void Deactivate() {
 		Initialize();
+		if(controlledEnhancement == null) return;
 
 		controlledEnhancement.RemoveEffect();
 		

@@ -63,6 +63,7 @@ public class InAppEffectEnergy : IInAppProductEffect
         {
             associatedGridGO = iag.gameObject;
         }
+        ProgressTracker.Instance.EnergyChangedEvent -= UpdateGridItem;
         ProgressTracker.Instance.EnergyChangedEvent += UpdateGridItem;
         UpdateGridItem();
     }

@@ -122,8 +122,7 @@ public class ItemGroup : MonoBehaviour
             memberItems[itemData[i].name] = new GroupedItem();            
 
             Item item = GetItemByName(itemData[i].name);
-            // This throws when the name is unknown, because GetItemByName returns null.
-            item.OnLevelChanged += OnItemUpgraded;
+            if (item != null) item.OnLevelChanged += OnItemUpgraded;
 
 
             memberItems[itemData[i].name].item = item;
@@ -196,10 +195,10 @@ public class ItemGroup : MonoBehaviour
 
     private void SetUpItemImageAttachments()
     {
-        foreach (var item in memberItems) SetUpMainItemImageAttachment(item.Value.item);
+        foreach (var item in memberItems) if (item.Value.item != null) SetUpMainItemImageAttachment(item.Value.item);
 
         if (attachmentParts != null)
-            foreach (var item in memberItems) SetUpAdditionalItemImageAttachments(item.Value.item);
+            foreach (var item in memberItems) if (item.Value.item != null) SetUpAdditionalItemImageAttachments(item.Value.item);
     }
 
     private void SetUpMainItemImageAttachment(Item i)

@@ -34,10 +34,11 @@ public class ItemSet : IEnhancementHost
             IPrerequisite lvlPrereq = new ItemLevelPrerequisite(setItem.itemName, setItem.requiredLevel, setName + "_" + setItem.itemName);
 
             // The first level prerequisite starts the composite, and later ones are added to it.
-            // An empty ItemData leaves it null and breaks the next line.
+            // An empty ItemData leaves it null, and the set has nothing to complete.
             if (SetCompletionPrereq == null) SetCompletionPrereq = new ComplexPrerequisite(setName + "_prereq", lvlPrereq);
             else SetCompletionPrereq.AddPartPrerequisite(lvlPrereq);
         }
+        if (SetCompletionPrereq == null) return;
 
         SetCompletionPrereq.OnStatusChanged += OnPrerequisiteCompleted;
         // The check runs right away, so sets that are already complete at load apply their effect.

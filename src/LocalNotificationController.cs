@@ -54,6 +54,11 @@ public class LocalNotificationController : MonoBehaviour {
         PlayerData.OnValuesSet += PlayerData_OnValuesSet;
     }
 
+    void OnDestroy()
+    {
+        PlayerData.OnValuesSet -= PlayerData_OnValuesSet;
+    }
+
     void PlayerData_OnValuesSet(System.Collections.Generic.Dictionary<string, float> obj)
     {
 

@@ -47,13 +47,13 @@ public class LotteryPrize
         {
             // Partial Fisher-Yates: the picked level is swapped to the tail so that it cannot be
             // drawn again.
-            index = UnityEngine.Random.Range(0, number - i);
+            index = UnityEngine.Random.Range(0, prizeLevels - i);
             
             level = weights[index];
             result[i] = Roll(successChances[i]) ? level : (short)(-level);
             
-            weights[index] = weights[number - 1 - i];
-            weights[number - 1 - i] = level;
+            weights[index] = weights[prizeLevels - 1 - i];
+            weights[prizeLevels - 1 - i] = level;
         }
 
         return result;

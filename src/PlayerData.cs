@@ -256,6 +256,10 @@ public class PlayerData : Singleton<PlayerData>
 	/// </summary>
 	public void ForceSaveAll()
 	{
+		if (saveCallbacks == null)
+		{
+			saveCallbacks = new List<PrefsSaveCallback>();
+		}
 		foreach (var s in saveCallbacks)
 		{
 			s();
@@ -327,7 +331,7 @@ public class PlayerData : Singleton<PlayerData>
 
 	private void SaveDoubleAsString(string name, double value)
 	{
-		PlayerPrefs.SetString(name, value.ToString());
+		PlayerPrefs.SetString(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	private double LoadDoubleAsString(string name, double defaultValue)
@@ -337,7 +341,7 @@ public class PlayerData : Singleton<PlayerData>
 		if (result == string.Empty)
 			return defaultValue;
 		else
-			return Convert.ToDouble(result);
+			return Convert.ToDouble(result, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -373,6 +377,11 @@ public class PlayerData : Singleton<PlayerData>
 		if (removeTargets == null)
 		{
 			removeTargets = new List<PrefsSaveCallback>();
+		}
+		// One still waiting to be added is only dropped from that queue.
+		if (addTargets != null && addTargets.Remove(psc))
+		{
+			return;
 		}
 		removeTargets.Add(psc);
 	}

@@ -80,10 +80,13 @@ public class QuitPopupController : PopupController
 	}
 	
 	/// <summary>
-	/// Always reports closed, so Escape closes this popup rather than reopening it.
+	/// Always reports closed, so Escape closes this popup rather than reopening it; while Yes waits
+	/// to quit, Escape leaves it open.
 	/// </summary>
 	public override bool ForceClose()
 	{
+		if (blockButtons)
+			return true;
 		Close();
 		return true;
 	}

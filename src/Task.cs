@@ -117,6 +117,7 @@ public class Task : IEnhancementHost
 		CoroutineServices.Instance.StopCoroutine(rewardCoroutine);
 		EnergyManager.Instance.AddPeriodicEnergyBonus_Passive(EpsRewLeft - epsReward);
 		EnergyManager.Instance.AddEnergy(ERewLeft - energyReward);
+		Singleton<BatteryController>.Instance.blockUpdatingPassableValues = false;
 	}
 	/// <summary>
 	/// Pays whatever is still owed in one go and runs the finish action, so pausing never loses the
@@ -130,6 +131,13 @@ public class Task : IEnhancementHost
 		{
 			rewAction();
 		}
+		Singleton<BatteryController>.Instance.blockUpdatingPassableValues = false;
+		if (otherRewards != null)
+		{
+			otherRewards.ApplyEffect();
+		}
+		ERewLeft = 0;
+		EpsRewLeft = 0;
 	}
 	
 	/// <summary>

@@ -46,13 +46,13 @@ public class Timekeeper : Singleton<Timekeeper> {
         get {
             return serverTime;
         }
-        // Keeps the absolute gap between local and server clocks; it is -1 when either side is
-        // unknown.
+        // Keeps how far the local clock runs ahead of the server's (negative when behind); it is -1
+        // when either side is unknown.
         private set {
             localTime = GetCurrentLocalTime();
             serverTime = value;
             if (localTime > 0 && serverTime > 0) {
-                servLocDif = Math.Abs(localTime - serverTime);
+                servLocDif = localTime - serverTime;
             }
             else {
                 servLocDif = -1;
@@ -124,7 +124,7 @@ public class Timekeeper : Singleton<Timekeeper> {
 
     /// <summary>
     /// Saves a local estimate first so a log-off time is kept even if the server request never
-    /// finishes, then overwrites it with the server value.
+    /// finishes or fails, then overwrites it with the server value.
     /// </summary>
     private IEnumerator DoTimeSaving() {
         if (!LockLogOffTime) {
@@ -134,7 +134,10 @@ public class Timekeeper : Singleton<Timekeeper> {
 
             yield return StartCoroutine(GetTimeFromServer());
 
-            Singleton<PlayerData>.Instance.SaveLogOffTime(TimeSinceEpoch, true);
+            // Without a server answer the local estimate stands.
+            if (TimeSinceEpoch > 0) {
+                Singleton<PlayerData>.Instance.SaveLogOffTime(TimeSinceEpoch, true);
+            }
 
             OnTimeUpdated(this, EventArgs.Empty);
         }

@@ -78,6 +78,20 @@ public class AchievementTaskTests : Play {
 		Assert.Equal("Completed", rows[0].leftProgress.text);
 	}
 
+	[Fact]
+	public void AnUnlockThatTheServiceReportsCompletesTheAchievement() {
+		Start(() => {
+			Scene.Build();
+			Achievement clicker = Scene.Managers.GetComponent<AchievementManager>().availableAchievements.First(a => a.name == "Clicker");
+			clicker.isTelviViaAchievment = true;
+			clicker.telviViaId = 7;
+		});
+		Wait(1f);
+		Scene.Managers.GetComponent<AchievementManager>().CheckTelviViaAchiStatus(7, true);
+		Assert.True(Achievement("Clicker").Completed);
+		Assert.Equal("Click the hamster 10 times", Text("Achievement Toast/Description"));
+	}
+
 	/// <summary>A start whose current task is the scene's task of that index.</summary>
 	void StartWithTask(int index) {
 		Start();
@@ -141,6 +155,26 @@ public class AchievementTaskTests : Play {
 		Assert.Equal(Color.white, Program.Find("TasksButton").GetComponent<UISprite>().color);
 		// The next task's reward modifier is worked out and kept for its restarts.
 		Assert.Contains("\"curtaskrewmodifier\"", SavedPrefs);
+	}
+
+	[Fact]
+	public void PausingDuringAPayoutPaysTheRestAndTheBatteryReschedulesItsNoticeAgain() {
+		StartWithTask(0);
+		TapWheel(5);
+		Tap("TasksButton");
+		float before = Energy;
+		Tap("Claim");
+		Wait(0.5f);
+		Engine.Pause(true);
+		Engine.Pause(false);
+		Assert.Equal(before + 50f, Energy, 1);
+		Wait(3.1f);
+		int id = UM_NotificationController.Instance.scheduled.Last().id;
+		Tap("Close");
+		Tap("UpgradesButton");
+		Tap("BuildingsTab");
+		Tap("Generator");
+		Assert.NotEqual(id, UM_NotificationController.Instance.scheduled.Last().id);
 	}
 
 	[Fact]

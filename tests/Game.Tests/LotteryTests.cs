@@ -143,4 +143,12 @@ public class LotteryTests : Play {
 		Wait(0.1f);
 		Assert.Equal(before, Energy, 1);
 	}
+
+	[Fact]
+	public void FewerBoxesThanLevelsStillDrawFromEveryLevel() {
+		short[] magnitudes = Enumerable.Range(0, 200)
+			.SelectMany(_ => LotteryPrize.GetRandomPrizeLevels(2, new[] { 0.5f, 0.5f }))
+			.Select(l => System.Math.Abs(l)).Distinct().OrderBy(l => l).ToArray();
+		Assert.Equal(new short[] { 1, 2, 3 }, magnitudes);
+	}
 }

@@ -131,4 +131,19 @@ public class ShopTests : Play {
 		for (int i = 0; i < 5; i++) { Tap("Generator"); }
 		Assert.True(Row("Reactor").GetComponent<UIButton>().isEnabled);
 	}
+
+	[Fact]
+	public void AGroupNamingAnUnknownItemStillOrdersAndDressesItsKnownOnes() {
+		Start(() => {
+			Scene.Build();
+			ItemGroup hats = Scene.Managers.GetComponents<ItemGroup>().First(g => g.groupName == "Hats");
+			hats.itemData = hats.itemData.Prepend(new ItemGroup.ItemData { name = "Crown" }).ToArray();
+		});
+		EnergyManager.Instance.AddEnergy(1000f);
+		Tap("UpgradesButton");
+		Assert.False(Row("Helmet").GetComponent<UIButton>().isEnabled);
+		Tap("Cap");
+		Assert.Equal("Clothing/Cap", HeadPicture.sprite.name);
+		Assert.DoesNotContain("Exception", output.ToString());
+	}
 }

@@ -136,5 +136,11 @@ public class StartTests : Play {
 		Assert.Contains("Unexpected value returned when trying to access server time", output.ToString());
 		// The local estimate saved before the request stands: with no server time the gap is -1.
 		Assert.InRange(Singleton<PlayerData>.Instance.LoadLogOffTime(), Timekeeper.GetCurrentLocalTime() - 60, Timekeeper.GetCurrentLocalTime() + 2);
+
+		// Once the server has answered, a periodic save that it does not answer keeps the estimate too.
+		Start();
+		Wait(1f);
+		using (TimeServerDown()) { Wait(60f); }
+		Assert.InRange(Singleton<PlayerData>.Instance.LoadLogOffTime(), Timekeeper.GetCurrentLocalTime() - 60, Timekeeper.GetCurrentLocalTime() + 2);
 	}
 }
