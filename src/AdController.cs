@@ -19,7 +19,7 @@ public class AdController : MonoBehaviour {
 	private bool showAds = true;// can be set from the server to hide all ads in this game
 	private int adRate = 5;
 	private int minAdRate = 600;
-	private List<AdNetwork> adNetworks;
+	private List<AdNetwork> adNetworks = new List<AdNetwork>();
 	private int currentAdCounter;
 	private float prevInterShowTime;
 	private AdNetwork currSelectedBanner;
@@ -172,6 +172,7 @@ public class AdController : MonoBehaviour {
 			}
 			else {
 				StopCoroutine(bannerTimeoutCoroutine);
+				bannerTimeoutCoroutine = timeoutAdBanner();
 				StartCoroutine(bannerTimeoutCoroutine);
 			}
 		}
@@ -194,12 +195,17 @@ public class AdController : MonoBehaviour {
 		if(currSelectedBanner == null) {
 			loadBanner();
 		}
+		if(isBannerLoading) {
+			showBannerOnLoad = true;
+			return;
+		}
 		
 		if(currSelectedBanner != null) {
 			showBannerRequested = true;
 			currSelectedBanner.adNetwork.showBanner();
 			if(currSelectedBanner.adNetwork.getName().Equals("inmobi") || currSelectedBanner.adNetwork.getName().Equals("revmob")) {
 				StopCoroutine(bannerTimeoutCoroutine);
+				bannerTimeoutCoroutine = timeoutAdBanner();
 				StartCoroutine(bannerTimeoutCoroutine);
 			}
 		}
@@ -237,6 +243,7 @@ public class AdController : MonoBehaviour {
 			isInterstitialLoading = true;
 			currSelectedInterstitial.adNetwork.cacheInterstitial();
 			StopCoroutine(interstitialTimoutCoroutine);
+			interstitialTimoutCoroutine = timeoutAdInterstitial();
 			StartCoroutine(interstitialTimoutCoroutine);
 		}
 		else {
@@ -252,6 +259,10 @@ public class AdController : MonoBehaviour {
 		}
 		
 		if(currSelectedInterstitial == null) {
+			return;
+		}
+		if(isInterstitialLoading) {
+			showInterstitialOnLoad = true;
 			return;
 		}
 		float deltaInterTime = Time.time - prevInterShowTime;
@@ -291,6 +302,7 @@ public class AdController : MonoBehaviour {
 			isRewardVideoLoading = true;
 			currSelectedRewardVid.adNetwork.cacheRewardVideo();
 			StopCoroutine(rewardvidTimeoutCoroutine);
+			rewardvidTimeoutCoroutine = timeoutRewardVideo();
 			StartCoroutine(rewardvidTimeoutCoroutine);
 		}
 		else {
@@ -311,6 +323,10 @@ public class AdController : MonoBehaviour {
 		}
 
 		if(currSelectedRewardVid == null) {
+			return;
+		}
+		if(isRewardVideoLoading) {
+			showRewardVideoOnLoad = true;
 			return;
 		}
 
@@ -338,6 +354,10 @@ public class AdController : MonoBehaviour {
 		if(currSelectedInterstitial == null) {
 			return;
 		}
+		if(isInterstitialLoading) {
+			showForceInterstitialOnLoad = true;
+			return;
+		}
 
 		prevInterShowTime = Time.time;
 		tempHideBanner();
@@ -354,12 +374,14 @@ public class AdController : MonoBehaviour {
 	/******Helper methods *******/
 	IEnumerator showInterAdDelayed(float delay) {
 		yield return new WaitForSeconds(delay);
+		if(currSelectedInterstitial == null) yield break;
 		currSelectedInterstitial.adNetwork.showInterstitial();
 		currSelectedInterstitial = null;
 	}
 	
 	IEnumerator showRewAdDelayed(float delay) {
 		yield return new WaitForSeconds(delay);
+		if(currSelectedRewardVid == null) yield break;
 		currSelectedRewardVid.adNetwork.showRewardVideo();
 	}
 	

@@ -159,6 +159,7 @@ public class AdMobController : MonoBehaviour, IAdNetwork {
 	
 	private void interstitialClosed() {
 		Debug.Log("interstitial closed");
+		interstitialCached = false;
 		if(adDoneShowing != null) {
 			adDoneShowing(this, new AdEventParams(AdController.TypeOfAd.Iterstitial));
 		}

@@ -171,7 +171,7 @@ public class AppLovinController : MonoBehaviour,IAdNetwork
         {
             time+=Time.deltaTime;
             totalTime+=Time.deltaTime;
-            if(adBannerTestInterval>time)
+            if(time>=adBannerTestInterval)
             {
                 time=0;
                 if(bannerLoaded)

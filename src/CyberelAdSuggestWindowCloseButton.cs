@@ -11,9 +11,9 @@ public class CyberelAdSuggestWindowCloseButton : MonoBehaviour {
 	public void OnPress(bool isPressed) {
 
 		if(isPressed)	{
-			// The close callback is added on every press. Repeated presses add it again, so
-			// CloseWindow runs once per handler when the reverse tween ends.
-			thisWindow.GetComponent<TweenPosition>().onFinished.Add(new EventDelegate(awBoosterController, "CloseWindow"));
+			// The close callback runs once, when this reverse tween ends, and not at the end of the
+			// window's next opening.
+			EventDelegate.Add(thisWindow.GetComponent<TweenPosition>().onFinished, new EventDelegate(awBoosterController, "CloseWindow"), true);
 			thisWindow.GetComponent<TweenPosition>().PlayReverse();
 		}
 	}

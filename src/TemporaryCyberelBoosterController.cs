@@ -98,9 +98,10 @@ public class TemporaryCyberelBoosterController : MonoBehaviour {
         enhSwitch.Activate();
         Singleton<EnhancementManager>.Instance.SaveCurrentDurations();
         wheelSwitcher.Switch(1);
-        // Starts a spawn wait without checking setupIsRunning, so it can run alongside another
-        // wait.
-        StartCoroutine(SetUpSuggestSpawn(timeBetweenSuggests + 70));
+        // Skips a new spawn wait if one is already running.
+        if (!setupIsRunning) {
+            StartCoroutine(SetUpSuggestSpawn(timeBetweenSuggests + 70));
+        }
     }
 
     public void RewardFinished(string enhName) {
@@ -158,12 +159,12 @@ public class TemporaryCyberelBoosterController : MonoBehaviour {
     private IEnumerator SetUpSuggestSpawn(float time) {
         setupIsRunning = true;
         yield return new WaitForSeconds(time);
+        setupIsRunning = false;
         if (!IsCyberelActive()) {
             SpawnButton();
         } else if (tempAwActive) {
             StartCoroutine(SetUpSuggestSpawn(timeBetweenSuggests + 70));
         }
-        setupIsRunning = false;
     }
 
     private void IAPPurchased(bool free, InAppProduct iapProduct) {

@@ -47,7 +47,7 @@ public class VungleController : MonoBehaviour,IAdNetwork
             time += Time.deltaTime;
 						totalTime+=Time.deltaTime;
             // time is reset inside this check, so only totalTime bounds the loop.
-            if (adTestInterval > time)
+            if (time >= adTestInterval)
             {
                 time=0;
                 if (Vungle.isAdvertAvailable())
@@ -93,7 +93,7 @@ public class VungleController : MonoBehaviour,IAdNetwork
     /// </summary>
     public void cacheRewardVideo()
     {
-        StopCoroutine(testIfFailed());
+        StopAllCoroutines();
         StartCoroutine(testIfFailed());
     }
     /// <summary>

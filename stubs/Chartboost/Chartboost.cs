@@ -1,7 +1,7 @@
 // Stand-in for the Chartboost SDK: an interstitial or rewarded video is cached the frame after it is
 // asked for; showing a cached one tells the listeners it was displayed, (for a video) completed
 // with its reward, and dismissed and closed, and it must be cached again. Showing one that is not
-// cached fails to load. Nothing is drawn: a shown interstitial prints a line.
+// cached when asked fails to load. Nothing is drawn: a shown interstitial prints a line.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -37,8 +37,9 @@ public static class Chartboost {
 	}
 
 	public static void showInterstitial(CBLocation location) {
+		bool wasCached = cached.Remove("inter" + location);
 		Engine.Later(() => {
-			if (!cached.Remove("inter" + location)) { didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound); return; }
+			if (!wasCached) { didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound); return; }
 			Debug.Log("Chartboost: interstitial shown and closed");
 			didDisplayInterstitial?.Invoke(location);
 			didDismissInterstitial?.Invoke(location);
@@ -47,8 +48,9 @@ public static class Chartboost {
 	}
 
 	public static void showRewardedVideo(CBLocation location) {
+		bool wasCached = cached.Remove("video" + location);
 		Engine.Later(() => {
-			if (!cached.Remove("video" + location)) { didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound); return; }
+			if (!wasCached) { didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound); return; }
 			didDisplayRewardedVideo?.Invoke(location);
 			didCompleteRewardedVideo?.Invoke(location, VideoReward);
 			didDismissRewardedVideo?.Invoke(location);

@@ -13,6 +13,7 @@ public class EventDelegate {
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	Callback mCachedCallback;
+	bool oneShot;
 
 	public EventDelegate(Callback call) { mCachedCallback = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
@@ -26,9 +27,18 @@ public class EventDelegate {
 		}
 	}
 
+	/// <summary>A one-shot delegate leaves the list when it runs.</summary>
 	public static void Execute(List<EventDelegate> list) {
 		if (list == null) { return; }
-		foreach (EventDelegate del in list.ToList()) { del.Execute(); }
+		foreach (EventDelegate del in list.ToList()) {
+			if (del.oneShot) { list.Remove(del); }
+			del.Execute();
+		}
+	}
+
+	public static void Add(List<EventDelegate> list, EventDelegate del, bool oneShot) {
+		del.oneShot = oneShot;
+		list.Add(del);
 	}
 
 	public static void Set(List<EventDelegate> list, Callback callback) { Set(list, new EventDelegate(callback)); }

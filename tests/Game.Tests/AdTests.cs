@@ -83,6 +83,45 @@ public class AdTests : Play {
 	}
 
 	[Fact]
+	public void AnAdAskedForBeforeItHasLoadedShowsOnceLoadedAndTheNextLoadStands() {
+		StartWithAds("{\"show\":1,\"rate\":1,\"minimum_rate\":0,\"networks\":[{\"name\":\"chartboost\",\"interstitial\":5,\"banner\":0,\"reward_video\":5}]}");
+		AdController.instance.showRewardVid();
+		AdController.instance.showInterstitial();
+		Wait(1f);
+		AdController.instance.showForcedInterstitial();
+		Wait(1f);
+		Assert.Contains("reward chartboost", told);
+		Assert.Equal(2, output.ToString().Split("Chartboost: interstitial shown").Length - 1);
+		AdController.instance.loadRewardVid();
+		Wait(1f);
+		Assert.DoesNotContain("none RewardVideo", told);
+		Assert.True(AdController.instance.isAdLoaded(AdController.TypeOfAd.RewardVideo));
+	}
+
+	[Fact]
+	public void AnAdAskedForBeforeTheAdServerAnswersIsReportedMissing() {
+		bool none = false;
+		Start(() => {
+			Scene.BuildAdTest();
+			AdController.instance.subscribeToNoAdAvailableEvent((s, e) => none = true);
+			AdController.instance.loadInterstitial();
+		});
+		Assert.True(none);
+	}
+
+	[Fact]
+	public void AdMobShowsASecondInterstitialWithoutAnotherCacheCall() {
+		StartWithAds();
+		AdMobController.instance.cacheInterstitial();
+		Wait(0.1f);
+		AdMobController.instance.showInterstitial();
+		Wait(0.1f);
+		AdMobController.instance.showInterstitial();
+		Wait(0.1f);
+		Assert.Equal(2, told.Count(t => t == "done Iterstitial admob"));
+	}
+
+	[Fact]
 	public void UltimateMobilesInterstitialLoadsAndShows() {
 		StartWithAds();
 		bool closed = false;

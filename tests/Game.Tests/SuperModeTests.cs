@@ -153,6 +153,11 @@ public class BoostTests : Play {
 		Wait(1f);
 		Assert.Equal(36f, PlayerData.Instance.LoadFreeCyberelSuggestTimer());
 		Assert.Null(Program.Find("Cyberel ad suggest window"));
+		// The next offer comes 36 + 70 s later, and its window stays open until closed.
+		Wait(106f);
+		Tap("Cyberel ad button");
+		Wait(1f);
+		Assert.NotNull(Program.Find("Cyberel ad suggest window"));
 
 		Engine.Quit();
 		PlayerData.Instance.SaveInAppPurchaseState(true, "Super Wheel");
