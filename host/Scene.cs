@@ -118,7 +118,7 @@ public static class Scene {
 			Add<SpriteRenderer>(face).sprite = Load<Sprite>("Faces/" + name);
 			return face;
 		}).ToArray();
-		hamsterManager.facePicker.speedThresholds = new[] { 0.3f, 1f, 100f };
+		hamsterManager.facePicker.speedThresholds = new[] { 0.3f, 1f };
 		HamsterRunAnimationTrigger run = Add<HamsterRunAnimationTrigger>(Hamster);
 		pool.hamsterAnimationController = run;
 		Wheel = Obj("Wheel");

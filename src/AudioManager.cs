@@ -27,9 +27,8 @@ public class AudioManager : Singleton<AudioManager>{
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play ();
-		// Uses the clip length only, so a pitch above 1 ends playback early and one below 1 cuts
-		// it off.
-		GameObject.Destroy (go, clip.length);
+		// The clip lasts its length divided by the pitch.
+		GameObject.Destroy (go, clip.length / pitch);
 		return source;
 	}
 	
@@ -56,7 +55,7 @@ public class AudioManager : Singleton<AudioManager>{
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play ();
-		GameObject.Destroy (go, clip.length);
+		GameObject.Destroy (go, clip.length / pitch);
 		return source;
 	}
 

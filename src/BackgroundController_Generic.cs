@@ -41,6 +41,7 @@ public abstract class BackgroundController_Generic : MonoBehaviour {
     }
 
     protected virtual void UpdateBackgroundElements(float clickRate) {
+        if (modifyableElements == null) return;
         modifyableElements.RemoveAll(x => !x.IsActive());
         foreach (IBackgroundElement ibe in modifyableElements) {
             ibe.AffectByClickRate(clickRate);

@@ -34,7 +34,7 @@ public class BackgroundLightningController : MonoBehaviour, IBackgroundElement, 
 	}
 
 	private IEnumerator AttemptLightning(){
-		while(clickRate > lowerLightningLimitClickRate || !specialMode) {
+		while(clickRate > lowerLightningLimitClickRate && !specialMode) {
 			// rf is the chance of a strike on this pass. It rises with click rate and is 0.5 when
 			// clickRate equals normDistMu (5 by default).
 			float rf = NormDistCDF(clickRate, normDistSigma, normDistMu);
@@ -100,7 +100,7 @@ public class BackgroundLightningController : MonoBehaviour, IBackgroundElement, 
 		if (x < 0)
 			sign = -1;
 
-		x = Mathf.Abs(x)/Mathf.Sqrt(2f);
+		x = Mathf.Abs(x);
 		
 		float t = 1f/(1f + p*x);
 		float y = 1f - (((((a5*t + a4)*t) + a3)*t + a2)*t + a1)*t*Mathf.Exp(-x*x);

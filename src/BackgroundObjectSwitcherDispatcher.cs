@@ -10,10 +10,10 @@ public class BackgroundObjectSwitcherDispatcher : MonoBehaviour {
 			get {
 				return obj;
 			}
-			// The switcher is pointed at the new object and rebuilt before obj is stored.
+			// The switcher is pointed at the new object and rebuilt; obj keeps what it then controls.
 			set {
 				UpdateSwitcher(value);
-				obj = value;
+				obj = switcher.controlledObject;
 			}
 		}
 

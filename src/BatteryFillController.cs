@@ -10,6 +10,10 @@ public class BatteryFillController : MonoBehaviour {
 		UpdateProgressBar (Singleton<BatteryController>.Instance.CurrentFill);
 	}
 
+	void OnDestroy () {
+		BatteryController.OnFillPercentageChange -= UpdateProgressBar;
+	}
+
 	void UpdateProgressBar(float fill){
 		progressBar.value = fill;
 	}

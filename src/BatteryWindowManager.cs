@@ -24,6 +24,12 @@ public class BatteryWindowManager : WindowManager
 
     }
 
+    void OnDestroy()
+    {
+        BatteryController.OnFillPercentageChange -= UpdateLabels;
+        BatteryGridController.OnUpgradePurchased -= OnUpgraded;
+    }
+
     public void ClaimBatteryContents()
     {
         Singleton<BatteryController>.Instance.UseStoredEnergy();

@@ -159,5 +159,7 @@ public class BuildingGridController : MonoBehaviour, IEnergyListener {
         if(Singleton<EnergyManager>.Instance != null) {
             Singleton<EnergyManager>.Instance.RemoveEnergyObserver(this);
         }
+        if(bld != null)
+            bld.OnStateChanged -= RefreshState;
     }
 }

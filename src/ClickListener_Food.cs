@@ -10,7 +10,7 @@ public class ClickListener_Food : ClickListener_Pipe {
     protected override void OnClick() {
         base.OnClick();
 
-        if (IsInvoking("ClickAction")) {
+        if (IsInvoking("ClickAction") && !InMotion) {
             CancelInvoke("ClickAction");
         }
 
@@ -29,6 +29,7 @@ public class ClickListener_Food : ClickListener_Pipe {
     }
 
     protected override void Start() {
+        base.Start();
         if (secondaryActiveStateNames == null) {
             activeStateCount = 1;
             return;

@@ -47,9 +47,8 @@ public class ClothingSpriteLoader : MonoBehaviour {
         }
 
         Sprite sprite = Resources.Load<Sprite>(clothingTexturePath + "/" + path);
-        // A cached null entry falls through the check above, so Add would throw on the duplicate
-        // key here.
-        clothingSprites.Add(path, sprite);
+        // A cached null entry falls through the check above and is loaded and stored again.
+        clothingSprites[path] = sprite;
 
         return sprite;
     }

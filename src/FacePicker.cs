@@ -76,7 +76,7 @@ public class FacePicker : MonoBehaviour {
 					lowerLimit = speedThresholds[i - 1];
 				}
 				
-				upperLimit = speedThresholds[i];
+				upperLimit = i < speedThresholds.Length ? speedThresholds[i] : float.MaxValue;
 				
 				faces[i].SetActive(true);
 			}

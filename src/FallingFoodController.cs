@@ -98,9 +98,8 @@ public class FallingFoodController : MonoBehaviour, IBackgroundElement, IStatefu
 		
 		for(int i = 0; i < numberOfStepsForFade; i++)
 		{
-			// Color32.Lerp clamps t. With the defaults t = i/10, so the sprite is fully
-			// transparent after 10 of the 20 steps.
-			picture.VertexColor = Color32.Lerp(normalColor, targetNoAlpha, fadeDuration * i / numberOfStepsForFade);
+			// t = i/20 with the defaults, so the sprite fades evenly over the 20 steps.
+			picture.VertexColor = Color32.Lerp(normalColor, targetNoAlpha, (float)i / numberOfStepsForFade);
 			yield return new WaitForSeconds(fadeDuration / numberOfStepsForFade);
 		}
 		// Falls are blocked for roughly fadeDelay + fadeDuration, which is 11 seconds with the

@@ -26,6 +26,8 @@ public class FlyingEnergyGroupController : MonoBehaviour, IFlyingEnergyControlle
 		// Coroutines cannot start on an inactive object. When inactive, only switching off is
 		// handled, and it happens instantly.
 		if(this.gameObject.activeInHierarchy) {
+			// A staggered start still running would switch children back on after a stop.
+			StopAllCoroutines();
 			StartCoroutine(FlyingAction(state));
 		} else if(state == false){
 			TurnOffInstant();

@@ -23,6 +23,7 @@ public class FoodItemShaker : MonoBehaviour, IBackgroundElement, IStateful {
 		// unchanged.
 		if(isShaking && clickRate < startShakingThreshold) {
 			isShaking = false;
+			foreach(Transform child in transform) child.localPosition = initPosDict[child];
 			return;
 		}
 		

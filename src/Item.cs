@@ -244,9 +244,8 @@ public class Item : Upgrade
 		}
 		else
 		{
-			// This temporary object is replaced inside SetUpPictureGameObject, because the
-			// parameter is passed by ref.
-			GameObject aux = new GameObject();
+			// SetUpPictureGameObject creates the object and hands it back through the ref parameter.
+			GameObject aux = null;
 			SetUpPictureGameObject(ref aux, idata.attachmentPoint, name+"_setpart", ref whoCares);
 
 			if(idata.attachmentPart != ItemAttachment.AttachmentPart.None)
