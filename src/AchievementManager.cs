@@ -170,7 +170,7 @@ public class AchievementManager : MonoBehaviour, IMenuManager {
 		achiCompletedLbl = awm.achiCompletedLbl;
 	}
 
-	protected IEnumerator PosCoroute(UIGrid achievementGrid) {
+	protected IEnumerator RepositionCoroutine(UIGrid achievementGrid) {
 		
 		yield return new WaitForSeconds(1f);
 		achievementGrid.Reposition();
@@ -232,20 +232,20 @@ public class AchievementManager : MonoBehaviour, IMenuManager {
 	#region Win-dependent data configuration
 
 	private AchievementGridItem CreateAchievementGridItem(int number, UIGrid achievementGrid, Achievement[] availableAchievements) {
-		GameObject AGIgo = (GameObject)Instantiate(gridItemPrefab);
-		AchievementGridItem agi = AGIgo.GetComponent<AchievementGridItem>();
+		GameObject gridItemObject = Instantiate(gridItemPrefab);
+		AchievementGridItem gridItem = gridItemObject.GetComponent<AchievementGridItem>();
 				
-		AGIgo.transform.parent = achievementGrid.transform;
-		AGIgo.transform.localPosition = Vector3.zero;
-		AGIgo.transform.localScale = Vector3.one;
+		gridItemObject.transform.parent = achievementGrid.transform;
+		gridItemObject.transform.localPosition = Vector3.zero;
+		gridItemObject.transform.localScale = Vector3.one;
 	
 		
-		agi.SetLeftAchievment(availableAchievements[number]);
+		gridItem.SetLeftAchievment(availableAchievements[number]);
 		if(number+1<availableAchievements.Length) {
-			agi.SetRightAchievment(availableAchievements[number+1]);
+			gridItem.SetRightAchievment(availableAchievements[number+1]);
 		}
 		
-		return agi;
+		return gridItem;
 	}
 
 	private void AddLine() {

@@ -173,7 +173,7 @@ public class BatteryController : Singleton<BatteryController>, IEnergyListener{
 	public void Notify (float energyLevel){
 		// Persists at most once every 3 s. Because lastSave starts at -1, the first save can
 		// happen once Time.time reaches 2.
-		if (Time.time - lastSave >= 3f && !blockUpdatingPassableValues){
+		if (Time.time - lastSave >= epsUpdateFrequency && !blockUpdatingPassableValues){
 			lastSave = Time.time;
 			Singleton<PlayerData>.Instance.UpdatePassableValues ();
 		}

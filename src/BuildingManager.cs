@@ -80,7 +80,7 @@ public class BuildingManager : UpgradeManager, IMenuManager {
     }
 
     private void ListBuildingForSale(Building bld) {
-        GameObject gridItem = Instantiate(bldGridPrefab) as GameObject;
+        GameObject gridItem = Instantiate(bldGridPrefab);
 
         BuildingGridController controller =
             gridItem.GetComponent<BuildingGridController>();

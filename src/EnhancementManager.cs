@@ -17,7 +17,7 @@ public class EnhancementManager : Singleton<EnhancementManager> {
 	private Dictionary<IEnhancement, float> durationDict = new Dictionary<IEnhancement, float>();
 
 	//no need to get fancy, there'll only ever be a small number of coroutines!
-	private Dictionary<IEnhancement, Coroutine> corouteDict = new Dictionary<IEnhancement, Coroutine>();
+	private Dictionary<IEnhancement, Coroutine> coroutineDict = new Dictionary<IEnhancement, Coroutine>();
 
 	/// <summary>
 	/// Init the effects
@@ -29,8 +29,7 @@ public class EnhancementManager : Singleton<EnhancementManager> {
 		// Keyed by the enhancement instance. Starting the same instance again replaces its stored
 		// duration and coroutine handle.
 		durationDict[enh] = duration;
-		Coroutine coroute = StartCoroutine(EndEffect(enh, duration));
-		corouteDict[enh] = coroute;
+		coroutineDict[enh] = StartCoroutine(EndEffect(enh, duration));
 	}
 
 	/// <summary>
@@ -46,7 +45,7 @@ public class EnhancementManager : Singleton<EnhancementManager> {
 		// Bookkeeping is dropped first, so later saves no longer report this enhancement as having
 		// time left.
 		durationDict.Remove(enh);
-		corouteDict.Remove(enh);
+		coroutineDict.Remove(enh);
 		enh.RemoveEffect();
 		enh.AlertHostOfEffectCompletion();
 	}
@@ -85,7 +84,7 @@ public class EnhancementManager : Singleton<EnhancementManager> {
 			// The effect is removed and its timer stopped before reapplying, so the bonus is not
 			// stacked.
 			enh.RemoveEffect();
-			StopCoroutine(corouteDict[enh]);
+			StopCoroutine(coroutineDict[enh]);
 			
 			// Remaining time is the original duration minus time since activation minus the extra
 			// cut. For example, 60 - 20 - 15 leaves 25 seconds.
@@ -101,7 +100,7 @@ public class EnhancementManager : Singleton<EnhancementManager> {
 				// Already expired. The effect was removed above, so only the bookkeeping and the
 				// host notice remain.
 				durationDict.Remove(enh);
-				corouteDict.Remove(enh);
+				coroutineDict.Remove(enh);
 				enh.AlertHostOfEffectCompletion();
 				return 0;
 			}

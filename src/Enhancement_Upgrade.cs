@@ -25,7 +25,7 @@ public class Enhancement_Upgrade : EnhancementBase {
 	/// </summary>
 	public override void AcceptData(IEnhancementDataPackage dataPackage)
 	{
-		this.hostUpgrade = dataPackage.upgradeist;
+		this.hostUpgrade = dataPackage.upgrade;
 	}
 
 	protected override void DoEffectApplication()

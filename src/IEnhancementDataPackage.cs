@@ -3,5 +3,5 @@
 /// does not reach the caller.
 /// </summary>
 public struct IEnhancementDataPackage {
-	public Upgrade upgradeist;
+	public Upgrade upgrade;
 }

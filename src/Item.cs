@@ -72,7 +72,7 @@ public class Item : Upgrade
 	{
 		get
 		{
-			return Singleton<PlayerData>.Instance.LoadItemEnhancementLevel(this.name);;
+			return Singleton<PlayerData>.Instance.LoadItemEnhancementLevel(this.name);
 		}
 
 		set
@@ -236,17 +236,17 @@ public class Item : Upgrade
 
 		// This is overwritten by SetUpPictureGameObject with the renderer actually added to the
 		// new object.
-		SpriteRenderer whoCares = new SpriteRenderer();
+		SpriteRenderer pictureRenderer = null;
 
 		if(replaceExisting)
 		{
-			SetUpPictureGameObject(ref actualPicture, idata.attachmentPoint, name, ref whoCares);
+			SetUpPictureGameObject(ref actualPicture, idata.attachmentPoint, name, ref pictureRenderer);
 		}
 		else
 		{
 			// SetUpPictureGameObject creates the object and hands it back through the ref parameter.
 			GameObject aux = null;
-			SetUpPictureGameObject(ref aux, idata.attachmentPoint, name+"_setpart", ref whoCares);
+			SetUpPictureGameObject(ref aux, idata.attachmentPoint, name+"_setpart", ref pictureRenderer);
 
 			if(idata.attachmentPart != ItemAttachment.AttachmentPart.None)
 			{
@@ -263,15 +263,15 @@ public class Item : Upgrade
 
 		if(idata.replacementSprite == null)
 		{
-			whoCares.sprite = inGamePicture;
+			pictureRenderer.sprite = inGamePicture;
 		}
 		else
 		{
-			whoCares.sprite = idata.replacementSprite;
+			pictureRenderer.sprite = idata.replacementSprite;
 		}
 
-		whoCares.color = idata.color;
-		whoCares.sortingOrder = 0;
+		pictureRenderer.color = idata.color;
+		pictureRenderer.sortingOrder = 0;
 	}
 
 	void SetMainPictureParent()

@@ -65,7 +65,7 @@ public class ItemAttachment : MonoBehaviour {
 	public void AttachToPart(GameObject atPart, GameObject goToAttach, Vector3 offset)
 	{
 		goToAttach.transform.parent = atPart.gameObject.transform;
-		goToAttach.transform.localPosition = new Vector3(offset.x, offset.y, offset.z);
+		goToAttach.transform.localPosition = offset;
 		goToAttach.transform.localRotation = Quaternion.Euler(Vector3.zero);
 		goToAttach.transform.localScale = Vector3.one;
 	}

@@ -106,7 +106,7 @@ public class ItemGroup : MonoBehaviour
 
         // The prerequisite id is the group name joined to the item name, so it differs from group
         // to group.
-        IPrerequisite prereq = SimplePrerequisite.CreatePrerequisite(SimplePrerequisite.Type.ItemLevel, parameters, groupName + item_id.ToString(), string.Empty);
+        IPrerequisite prereq = SimplePrerequisite.CreatePrerequisite(SimplePrerequisite.Type.ItemLevel, parameters, groupName + item_id, string.Empty);
         memberItems[item_id].item.AddGroupPrerequisite(prereq);
     }
 

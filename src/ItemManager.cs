@@ -82,7 +82,7 @@ public class ItemManager : UpgradeManager ,IMenuManager
 
     void ListItemForSale(Item itm)
     {
-        GameObject go = (GameObject)Instantiate(itemGridPrefab);
+        GameObject go = Instantiate(itemGridPrefab);
         ItemGridController gridcontr = go.GetComponent<ItemGridController>();
 
         gridControllers.Add(gridcontr);        

@@ -273,7 +273,7 @@ public class LotteryController : MonoBehaviour {
     public void DropBox()
     {
         PlayerData.Instance.SaveLotteryBoxState (true);
-        actualBox = GameObject.Instantiate (droppedLotteryBox, initialDroppedBoxPosition, Quaternion.identity) as GameObject;
+        actualBox = GameObject.Instantiate (droppedLotteryBox, initialDroppedBoxPosition, Quaternion.identity);
         actualBox.GetComponent<TweenChain> ().swayingParent = lotteryBoxSlidingParent;
     }
 
@@ -368,7 +368,7 @@ public class LotteryController : MonoBehaviour {
     void InsertBox()
     {
         Vector3[] inPosition = droppedLotteryBox.GetComponent<TweenChain>().bumpAtTheEnd;
-        actualBox = GameObject.Instantiate (droppedLotteryBox, inPosition[inPosition.Length-1], Quaternion.identity) as GameObject;
+        actualBox = GameObject.Instantiate (droppedLotteryBox, inPosition[inPosition.Length-1], Quaternion.identity);
         var tweener = actualBox.GetComponent<TweenChain> ();
         tweener.swayingParent = lotteryBoxSlidingParent;
 
@@ -447,7 +447,7 @@ public class LotteryController : MonoBehaviour {
         if (dronePrefab == null) {
             dronePrefab = Resources.Load<GameObject> (xrayDronePath);
         }
-        GameObject newDrone = Instantiate (dronePrefab) as GameObject;
+        GameObject newDrone = Instantiate (dronePrefab);
         XRayDroneController dCont = newDrone.GetComponent<XRayDroneController> ();
         dCont.lotController = this;
 

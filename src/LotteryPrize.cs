@@ -192,7 +192,7 @@ public class LotteryPrize
     {
         if (alwaysWinning)
         {
-            outcome = (Int16)Math.Abs(level);
+            outcome = Math.Abs(level);
             isSet = true;
             return;
         }
@@ -419,7 +419,7 @@ public class LotteryPrize
             return 0f;
         }
 
-        var isPositive = prizeLevel > 0 ? true : false;
+        var isPositive = prizeLevel > 0;
         if (isPositive)
         {
             var value = UnityEngine.Random.Range(GetRangeParameter(minAward, maxAward, prizeLevel), GetRangeParameter(minAward, maxAward, prizeLevel, false));

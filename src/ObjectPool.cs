@@ -71,8 +71,7 @@ public class ObjectPool : MonoBehaviour
         }
 
         // We are below the maximum pool size. Create a new object.
-        GameObject go = this.CreateNewObject( poolList.Count + 1 );
-        return go;
+        return this.CreateNewObject( poolList.Count + 1 );
     }
 
 

@@ -81,8 +81,7 @@ public class PassiveEnergyTracker : MonoBehaviour {
 		
 	protected virtual void CheckEL() {
 		energyGenerated += Singleton<EnergyManager>.Instance.PeriodicEnergyBonus;
-		Coroutine vexp = StartCoroutine(ExpireValue(Singleton<EnergyManager>.Instance.PeriodicEnergyBonus));
-		valueExpirers.Add (vexp);
+		valueExpirers.Add (StartCoroutine(ExpireValue(Singleton<EnergyManager>.Instance.PeriodicEnergyBonus)));
 	}
 		
 	protected virtual IEnumerator ExpireValue(float evalue) {

@@ -19,8 +19,7 @@ public class PerClickEnergyTracker : PassiveEnergyTracker {
 
 		protected override void CheckEL() {
 			energyGenerated += Singleton<EnergyManager>.Instance.energyPerClick;
-			Coroutine vexp = StartCoroutine(ExpireValue(Singleton<EnergyManager>.Instance.energyPerClick));
-			valueExpirers.Add (vexp);
+			valueExpirers.Add (StartCoroutine(ExpireValue(Singleton<EnergyManager>.Instance.energyPerClick)));
 		}
 
 		public override float StopRegistering() {

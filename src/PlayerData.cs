@@ -106,23 +106,23 @@ public class PlayerData : Singleton<PlayerData>
 	{
 		DateTime origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		TimeSpan diff = DateTime.UtcNow - origin;
-		double architecturiallyStableTime = diff.TotalSeconds;
+		double localTime = diff.TotalSeconds;
 
 		double fromServer = Timekeeper.Instance.TimeSinceEpoch;
 
 		if (fromServer < 0)
 		{
 			// No time from the time server is available.
-			return architecturiallyStableTime;
+			return localTime;
 		}
-		else if (Math.Abs(architecturiallyStableTime - fromServer) > 60)
+		else if (Math.Abs(localTime - fromServer) > 60)
 		{
 			// Server time deviates at least one minute from the local time.
 			// Player must have tampered with the time.
 			return fromServer;
 		}
 
-		return architecturiallyStableTime;
+		return localTime;
 	}
 
 	/// <summary>
@@ -1080,7 +1080,7 @@ public class PlayerData : Singleton<PlayerData>
 	public float LoadFreeCyberelSuggestTimer()
 	{
 		// Defaults to 30 when nothing is stored.
-		return PlayerPrefs.GetFloat(freeCyberelSuggestTimer, 30 * 1);
+		return PlayerPrefs.GetFloat(freeCyberelSuggestTimer, 30);
 	}
 
 	/// <summary>

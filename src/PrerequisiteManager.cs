@@ -89,8 +89,7 @@ public class PrerequisiteManager : MonoBehaviour
 	
 	public SimplePrerequisite Concreticize (SimplePrerequisite s)
 	{
-		SimplePrerequisite np = SimplePrerequisite.CreatePrerequisite(s.prerequisiteType, s.details, s.identifier, s.enhancementId);
-		return np;
+		return SimplePrerequisite.CreatePrerequisite(s.prerequisiteType, s.details, s.identifier, s.enhancementId);
 	}
 	
 	public void ShowAllPrerequisites ()

@@ -35,7 +35,7 @@ public class Task : IEnhancementHost
 	public event ProgressChangedHandler ProgressChangedEvent;
 	
 	protected ITaskCriterion criterionManager;
-	protected bool isInitied = false;
+	protected bool isInited = false;
 	protected bool approved = true;
 	
 	protected OnRewardFinishedAction rewAction;
@@ -203,7 +203,7 @@ public class Task : IEnhancementHost
 		}
 		// Passes the event handler in, so the manager starts listening as soon as it is set up.
 		criterionManager.Setup(name, criterion, new CriterionChangedEvent(OnCriterionChanged), energyReward, epsReward, firstInSession, progress);
-		isInitied = true;
+		isInited = true;
 	}
 	
 	/// <summary>
@@ -211,7 +211,7 @@ public class Task : IEnhancementHost
 	/// is always zeroed, so any saved progress must be loaded afterwards.
 	/// </summary>
 	public void Reset (bool firstInSession = false) {
-		if (!isInitied) {
+		if (!isInited) {
 			Initialize (firstInSession);
 		} else {
 			criterionManager.SetCriterionChangedHandler(new CriterionChangedEvent(OnCriterionChanged));
