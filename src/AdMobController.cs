@@ -71,10 +71,10 @@ public class AdMobController : MonoBehaviour, IAdNetwork {
 		// Banners are kept one per scene name, so a second cache call in the same scene reuses the
 		// stored banner and reports it loaded at once, without a new request.
 		if(registerdBanners.ContainsKey(sceneBannerId) == false) {
-			GoogleMobileAdBanner testBanner = GoogleMobileAd.CreateAdBanner(anchor, size);
-			registerdBanners.Add(sceneBannerId, testBanner);
+			GoogleMobileAdBanner banner = GoogleMobileAd.CreateAdBanner(anchor, size);
+			registerdBanners.Add(sceneBannerId, banner);
 			
-			testBanner.ShowOnLoad = false;
+			banner.ShowOnLoad = false;
 		}
 		else {
 			if(onAdLoaded != null) {
@@ -118,14 +118,14 @@ public class AdMobController : MonoBehaviour, IAdNetwork {
 
 	public void switchOnOff() {
 		if (registerdBanners.ContainsKey(sceneBannerId)) {
-			GoogleMobileAdBanner testBanner;
-			testBanner = registerdBanners[sceneBannerId];
+			GoogleMobileAdBanner banner;
+			banner = registerdBanners[sceneBannerId];
 			
-			if(testBanner.IsOnScreen) {
-				testBanner.Hide();
+			if(banner.IsOnScreen) {
+				banner.Hide();
 			}
 			else {
-				testBanner.Show();
+				banner.Show();
 			}
 			
 		}

@@ -51,7 +51,7 @@ public class DoubleEnergyController : MonoBehaviour {
 		}
 
 		enhSwitch.SubscribeToEnhEnd(OnEffectEnd);
-		enhActive = enhSwitch.controlledEnhancement.IsActive() ? true : false;
+		enhActive = enhSwitch.controlledEnhancement.IsActive();
 
 		if (enhActive) {
 			ChangeButtonState (true);

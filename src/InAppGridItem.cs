@@ -52,8 +52,7 @@ public class InAppGridItem : MonoBehaviour {
     {
         get
         {
-            bool value = Singleton<PlayerData>.Instance.LoadInAppPurchaseState(product.name);
-            return value;
+            return Singleton<PlayerData>.Instance.LoadInAppPurchaseState(product.name);
         }
         set
         {

@@ -44,7 +44,7 @@ public class InAppProduct {
         {
             if (!freeSampleInnerIsSet)
             {
-                freeSampleInner = Singleton<PlayerData>.Instance.LoadInAppFreeSampleState(name, hasFreeSample);;
+                freeSampleInner = Singleton<PlayerData>.Instance.LoadInAppFreeSampleState(name, hasFreeSample);
                 freeSampleInnerIsSet = true;
             }
             return freeSampleInner;

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class InterstitialCounter : Singleton<InterstitialCounter>
 {
-	private static int isCallCount = 6;
-	private int iscount = 0;
+	private static int callsPerInterstitial = 6;
+	private int callCount = 0;
 	
 	public InterstitialCounter ()
 	{
@@ -15,10 +15,10 @@ public class InterstitialCounter : Singleton<InterstitialCounter>
 
 	public bool AttemptToShowInterstitial(Action ShowAction)
 	{
-		iscount++;
-		if(iscount >= isCallCount)
+		callCount++;
+		if(callCount >= callsPerInterstitial)
 		{
-			iscount = 0;
+			callCount = 0;
 			ShowAction();
 			return true;
 		}
@@ -27,7 +27,7 @@ public class InterstitialCounter : Singleton<InterstitialCounter>
 
 	public int CurCount {
 		get {
-			return iscount;
+			return callCount;
 		}
 		set {
 		}
@@ -39,8 +39,8 @@ public class InterstitialCounter : Singleton<InterstitialCounter>
 	/// </summary>
 	public void SubtractCount()
 	{
-		if(iscount <= 0)
-			iscount = isCallCount;
-		iscount = (iscount-1)%isCallCount;
+		if(callCount <= 0)
+			callCount = callsPerInterstitial;
+		callCount = (callCount-1)%callsPerInterstitial;
 	}
 }

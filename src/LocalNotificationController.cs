@@ -66,7 +66,7 @@ public class LocalNotificationController : MonoBehaviour {
 
         float current = obj["BatteryFillCurrent"];
         float durFull = obj["BatteryFillDuration"];
-        double batteryChargeRate = obj["UpdatePeriod"];
+        double updatePeriod = obj["UpdatePeriod"];
 
         // Seconds until the battery is full. Example: duration 3600 with current 0.25 gives 2700.
         float timeToNotification =  durFull * (1.0f - current);

@@ -5,10 +5,10 @@ public class RatePopupController : PopupController
 	public int showFrequency = 7;
 	public static event System.EventHandler OpenRateInMarket;
 	
-	static bool is_ss_synced;
+	static bool shouldShowIsSynced;
 	
 	
-	private static bool ss_val = true;
+	private static bool shouldShowInner = true;
 	/// <summary>
 	/// Loaded lazily from saved data on first read; the setter also persists the value.
 	/// </summary>
@@ -16,16 +16,16 @@ public class RatePopupController : PopupController
 	{
 		get
 		{
-			if (!is_ss_synced)
+			if (!shouldShowIsSynced)
 			{
-				ss_val =  PlayerData.Instance.LoadRatingStatus();
-				is_ss_synced = true;
+				shouldShowInner =  PlayerData.Instance.LoadRatingStatus();
+				shouldShowIsSynced = true;
 			}
-			return ss_val;
+			return shouldShowInner;
 		}
 		private set
 		{
-			ss_val = value;
+			shouldShowInner = value;
 			PlayerData.Instance.SaveRatingStatus(value, true);
 		}
 	}
@@ -50,7 +50,7 @@ public class RatePopupController : PopupController
 		if (!isInited)
 		{
 			ShouldShow = PlayerData.Instance.LoadRatingStatus();
-			is_ss_synced = true;
+			shouldShowIsSynced = true;
 			isInited = true;
 		}
 	}

@@ -42,10 +42,8 @@ public class ShowAdForEnergyBoost : MonoBehaviour
 		{
 			Heyzap.HZIncentivizedAd.Fetch();
 			
-			GameObject np = ScriptPool.GetInstance().assetLoader.LoadNoInternetPopup();
-			NoInternetPopupController no = np.GetComponent<NoInternetPopupController>();
-			
-			no.Open();
+			GameObject noInternetPopup = ScriptPool.GetInstance().assetLoader.LoadNoInternetPopup();
+			noInternetPopup.GetComponent<NoInternetPopupController>().Open();
 		}
 		
 		

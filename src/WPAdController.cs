@@ -24,8 +24,8 @@ public class WPAdController : Singleton<WPAdController> {
 		}
 	}
 	
-	private List<WpInterstitialData> isNetworkList;
-	private List<IWpAdController> banNetworkList;
+	private List<WpInterstitialData> interstitialNetworkList;
+	private List<IWpAdController> bannerNetworkList;
 	
 	/// <summary>
 	/// -1 means no network has been picked yet.
