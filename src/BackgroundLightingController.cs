@@ -44,8 +44,7 @@ public class BackgroundLightingController : MonoBehaviour, IBackgroundElement, I
 		
 		// factor = (max − max·min/rate) / (max − min). With min 1 and max 5: rate 1 gives 0, rate
 		// 2 gives 0.625, rate 5 gives 1. The curve rises steeply at low rates.
-		float positionFactor = (-maximumLightingLimitRate * minimumLightingLimitRate / clickRate + maximumLightingLimitRate) / (maximumLightingLimitRate - minimumLightingLimitRate);
-		return positionFactor;
+		return (-maximumLightingLimitRate * minimumLightingLimitRate / clickRate + maximumLightingLimitRate) / (maximumLightingLimitRate - minimumLightingLimitRate);
 	}
 	
 	void OnDestroy() {

@@ -61,15 +61,15 @@ public class BackgroundLightningController : MonoBehaviour, IBackgroundElement, 
 
 	private void FireLightning(){
 		// The pool can be empty, and then this strike is skipped.
-		GameObject lightnig = poolOfLightning.getObject ();
-		if (lightnig == null)
+		GameObject lightning = poolOfLightning.getObject ();
+		if (lightning == null)
 			return;
 
-		lightnig.transform.localPosition = new Vector3 (Random.Range (lightningAreaBottomPoint.x, lightningAreaTopPoint.x),
+		lightning.transform.localPosition = new Vector3 (Random.Range (lightningAreaBottomPoint.x, lightningAreaTopPoint.x),
 		                                               Random.Range (lightningAreaBottomPoint.y, lightningAreaTopPoint.y),
 		                                               Random.Range (lightningAreaBottomPoint.z, lightningAreaTopPoint.z));
 
-		lightnig.SetActive (true);
+		lightning.SetActive (true);
 	}
 
 	private void OnGameModeSwitch(bool isSpecial){

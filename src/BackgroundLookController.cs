@@ -19,7 +19,7 @@ public class BackgroundLookController : BackgroundController_Generic{
 		// default).
 		if (flyingBubbleAllowed) {
 			GameObject l_bubble = Instantiate(flyingBubble, this.flyingBubblePosition,
-		                                  Quaternion.identity) as GameObject;
+		                                  Quaternion.identity);
 			l_bubble.transform.parent = this.transform; //important to have bubbles and fish together
 			l_bubble.GetComponent<FlyingBubble>().Fly();
 			flyingBubbleAllowed = false;

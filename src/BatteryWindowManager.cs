@@ -45,8 +45,8 @@ public class BatteryWindowManager : WindowManager
 
     private void SetRateLabel() {
         // ChargeRate is per second, so it is multiplied by 3600 to show an hourly figure.
-        float rateInSeconds = Singleton<BatteryController>.Instance.ChargeRate * 3600.0f; // Per Hour
-        rateLabel.text = CustomFormatter.getFormattedFloatWithMinimumDigits(rateInSeconds, 1);
+        float ratePerHour = Singleton<BatteryController>.Instance.ChargeRate * 3600.0f; // Per Hour
+        rateLabel.text = CustomFormatter.getFormattedFloatWithMinimumDigits(ratePerHour, 1);
     }
 
     void OnEnable()

@@ -35,7 +35,7 @@ public class ClickListener_Drink : ClickListener_UIElement {
     }
 
     protected override void OnClick() {
-        GameObject bubbleBurstGob = Instantiate(bubbleBurstPrefab, bubbleBurstPosition, Quaternion.Euler(-90.0f, 0.0f, 0.0f)) as GameObject;      
+        GameObject bubbleBurstGob = Instantiate(bubbleBurstPrefab, bubbleBurstPosition, Quaternion.Euler(-90.0f, 0.0f, 0.0f));      
         ParticleSystem particles =
             bubbleBurstGob.GetComponent<ParticleSystem>();
         particles.Play();
@@ -58,8 +58,7 @@ public class ClickListener_Drink : ClickListener_UIElement {
             if (bes.isShaking) { break; }
 
             GameObject bubble =
-                Instantiate(gob, flyingBubbleInitialPosition, Quaternion.identity)
-                    as GameObject;
+                Instantiate(gob, flyingBubbleInitialPosition, Quaternion.identity);
 
             FlyingBubble fb = bubble.GetComponent<FlyingBubble>();
             fb.Fly();

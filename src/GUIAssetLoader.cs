@@ -228,13 +228,13 @@ public class GUIAssetLoader : MonoBehaviour {
     }
 
     /// <summary>
-    /// Menu windows free assets through DiposeOfUnused, which also forces a collection; popups only
+    /// Menu windows free assets through DisposeOfUnused, which also forces a collection; popups only
     /// request an unload.
     /// </summary>
     public void DestroyOptionsWindow()
     {
         Destroy(optionsWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     /// <summary>
@@ -440,7 +440,7 @@ public class GUIAssetLoader : MonoBehaviour {
     {
         tasksWindow.GetComponent<TasksWindowManager>().Deinit();
         Destroy(tasksWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     public GameObject LoadAchievementsWindow()
@@ -452,7 +452,7 @@ public class GUIAssetLoader : MonoBehaviour {
     public void DestroyAchievementsWindow()
     {
         Destroy(achievementsWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     public GameObject LoadUpgradesWindow()
@@ -470,7 +470,7 @@ public class GUIAssetLoader : MonoBehaviour {
         ItemManager.Instance.ClearGridList();
         BuildingManager.Instance.ClearGridList();
         Destroy(upgradesWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     public GameObject LoadInAppsWindow()
@@ -482,7 +482,7 @@ public class GUIAssetLoader : MonoBehaviour {
     public void DestroyInAppsWindow()
     {
         Destroy(inAppsWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     public GameObject LoadInAppGridPrefab()
@@ -518,7 +518,7 @@ public class GUIAssetLoader : MonoBehaviour {
     public void DestroyBatteryWindow()
     {
         Destroy(batteryWindow);
-        StartCoroutine(DiposeOfUnused());
+        StartCoroutine(DisposeOfUnused());
     }
 
     public GameObject LoadPassiveEnergyRewardPopUp()
@@ -576,7 +576,7 @@ public class GUIAssetLoader : MonoBehaviour {
     /// Waits for the asset unload to finish before collecting, so the managed memory it releases is
     /// collected in the same pass.
     /// </summary>
-    private IEnumerator DiposeOfUnused()
+    private IEnumerator DisposeOfUnused()
     {
         yield return Resources.UnloadUnusedAssets();
         System.GC.Collect();

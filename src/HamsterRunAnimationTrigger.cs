@@ -41,21 +41,21 @@ public class HamsterRunAnimationTrigger : MonoBehaviour
 
 	#endregion
 
-	private float sdpPrivate;
+	private float slowDownPeriodInner;
 	/// <summary>
 	/// Kept between slowDownLowerLimit and slowDownPeriodLimit, 3 and 15 seconds by default.
 	/// </summary>
 	private float slowDownPeriod
 	{
-		get { return sdpPrivate; }
+		get { return slowDownPeriodInner; }
 		set { 
 			if(value > slowDownPeriodLimit)
-				sdpPrivate = slowDownPeriodLimit;
+				slowDownPeriodInner = slowDownPeriodLimit;
 			else
 				if(value<slowDownLowerLimit)
-				sdpPrivate = slowDownLowerLimit;
+				slowDownPeriodInner = slowDownLowerLimit;
 			else	
-				sdpPrivate = value;
+				slowDownPeriodInner = value;
 		}
 	}
 
@@ -66,20 +66,20 @@ public class HamsterRunAnimationTrigger : MonoBehaviour
 	/// </summary>
 	private float currentSpeed
 	{
-		get { return csInner; }
+		get { return currentSpeedInner; }
 		set { 
-			SetAnimatorSpeeds(value, value > csInner);
+			SetAnimatorSpeeds(value, value > currentSpeedInner);
 		    ControlSpeedlines(value);
 			
 			if(facePicker!=null)facePicker.ChooseFace(value);
 			
 			if(Mathf.Abs(value) > limitOfInsignificance)
-				csInner = value;	
+				currentSpeedInner = value;	
 			else
-				csInner = 0;
+				currentSpeedInner = 0;
 		}
 	}
-	private float csInner = 0;
+	private float currentSpeedInner = 0;
 	private static float limitOfInsignificance = 0.000001f;
 
 	ClickListener hamsterClickListener;

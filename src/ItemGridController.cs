@@ -39,7 +39,7 @@ public class ItemGridController : MonoBehaviour, IEnergyListener
 	{
         this.Subscribe();
         // GDD: THE BUTTON DONT NEED BACKGROUND.
-        base.gameObject.GetComponent<UIButton>().normalSprite = "_";
+        gameObject.GetComponent<UIButton>().normalSprite = "_";
         this.SwitchToUpgrade();
         // if item should be available, enable else disable
         this.RefreshState();
@@ -124,7 +124,7 @@ public class ItemGridController : MonoBehaviour, IEnergyListener
     /// </summary>
     public void Disable()
     {
-	    base.gameObject.GetComponent<UIButton>().enabled = false;
+	    gameObject.GetComponent<UIButton>().enabled = false;
 	    itemImage.color = new Color(0.5f, 0.5f, 0.5f);
     }
 
@@ -133,7 +133,7 @@ public class ItemGridController : MonoBehaviour, IEnergyListener
     /// </summary>
     public void Enable()
     {
-	    base.gameObject.GetComponent<UIButton>().enabled = true;
+	    gameObject.GetComponent<UIButton>().enabled = true;
 	    // GDD: CHANGE THE COLOR OF THE ICONS.
 	    itemImage.color = new Color(1, 1, 1);
     }
@@ -223,7 +223,7 @@ public class ItemGridController : MonoBehaviour, IEnergyListener
     {
         // Inactive entries skip the update; the colour is set again the next time the info is
         // refreshed.
-        if (base.gameObject.activeInHierarchy)
+        if (gameObject.activeInHierarchy)
         {
 			SetPriceTextColor (energyLevel);
 		}

@@ -103,14 +103,9 @@ public class LotteryPopupController : PopupController
 		{
 			textArea.text = "Sorry, the X-ray goggles are currently unavailable...";
 			noButton.SetActive(false);
-			GameObject obj = yesButton;
 			Vector3 localPosition = yesButton.transform.localPosition;
-			float x = localPosition.x + 100f;
-			Vector3 localPosition2 = yesButton.transform.localPosition;
-			float y = localPosition2.y - 40f;
-			Vector3 localPosition3 = yesButton.transform.localPosition;
 			// Moves the lone yes button 100 right and 40 down, keeping its depth.
-			obj.transform.localPosition = new Vector3(x, y, localPosition3.z);
+			yesButton.transform.localPosition = new Vector3(localPosition.x + 100f, localPosition.y - 40f, localPosition.z);
 			isDisplayingNoIAPUI = true;
 		}
 		else
@@ -128,12 +123,12 @@ public class LotteryPopupController : PopupController
 
 	public override void Open()
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	protected override void Close()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		assetLoader.DestroyLotXRayScreen();
 	}
 

@@ -270,8 +270,8 @@ public class LotteryWindow : MonoBehaviour,
         else
         {
             Heyzap.HZIncentivizedAd.Fetch();
-            GameObject nipgo = ScriptPool.GetInstance().assetLoader.LoadNoInternetPopup();
-            nipgo.GetComponent<NoInternetPopupController>().Open();
+            GameObject popup = ScriptPool.GetInstance().assetLoader.LoadNoInternetPopup();
+            popup.GetComponent<NoInternetPopupController>().Open();
         }
 
         Hide();
@@ -434,7 +434,7 @@ public class LotteryWindow : MonoBehaviour,
         SelectFinalUI(id, selectedPrize);
     }
 
-    private IEnumerator OnBoxOpenedCoroute(int id)
+    private IEnumerator OnBoxOpenedCoroutine(int id)
     {
         //hide control buttons
         buttonPanel.SetActive(false);
@@ -520,7 +520,7 @@ public class LotteryWindow : MonoBehaviour,
     /// </summary>
     private void ChangeShadowText(UILabel main, string text)
     {
-        (main.transform.GetChild(0)).GetComponent<UILabel>().text = text;
+        main.transform.GetChild(0).GetComponent<UILabel>().text = text;
     }
 
     private void XRayBoxes()
@@ -530,10 +530,10 @@ public class LotteryWindow : MonoBehaviour,
 
         for (int i = 0; i < boxes.Length; i++)
         {
-            LotteryPrize prize1 = boxes[i].GetPrize();
+            LotteryPrize prize = boxes[i].GetPrize();
             // Amounts are fixed here so the shown hint matches what the box later pays.
-            prize1.PredetermineAmount(prize1.ProbeOutcomeSize());
-            boxes[i].ShowHint(prize1.ProbeOutcome(), CustomFormatter.getFormattedFloatWithMinimumDigits(Mathf.Abs(prize1.OutcomeAmount), 2));
+            prize.PredetermineAmount(prize.ProbeOutcomeSize());
+            boxes[i].ShowHint(prize.ProbeOutcome(), CustomFormatter.getFormattedFloatWithMinimumDigits(Mathf.Abs(prize.OutcomeAmount), 2));
         }
 
         xRayed = true;

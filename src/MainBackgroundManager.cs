@@ -51,10 +51,10 @@ public class MainBackgroundManager : MonoBehaviour
         
         foreach (ItemGroup group in groups)
         {
-            Item tmp = group.GetCurrentActiveItem();
-            if(tmp != null)
+            Item activeItem = group.GetCurrentActiveItem();
+            if(activeItem != null)
             {
-                tmp.ShowImage = false;
+                activeItem.ShowImage = false;
             }
         }
     }

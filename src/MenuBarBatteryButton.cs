@@ -73,9 +73,9 @@ public class MenuBarBatteryButton : MenuBarButton
 
     public override void WarmUp() {}
 
-	private void HandleWindowsStatusChange(int noaw)
+	private void HandleWindowsStatusChange(int activeWindowCount)
 	{
 		// The battery button is visible only while no menu window is open.
-		gameObject.SetActive(noaw <= 0);
+		gameObject.SetActive(activeWindowCount <= 0);
 	}
 }

@@ -176,7 +176,7 @@ public class ModeSwitchController : MonoBehaviour {
 		}
 
 		spaceModeAssetLoader.LoadAssets();
-        specialBackground = Instantiate(Resources.Load(specialModeBackgroundPath) as GameObject, specialModeBackgroundPosition, Quaternion.identity) as GameObject;
+        specialBackground = Instantiate(Resources.Load(specialModeBackgroundPath) as GameObject, specialModeBackgroundPosition, Quaternion.identity);
 	}
 
 	private IEnumerator SetNormalModeResourceConfiguration (bool instant) {
@@ -254,7 +254,7 @@ public class ModeSwitchController : MonoBehaviour {
 		if (PreGameController.isLowMemoryDevice && simpleBackground == null) {
 			ResourceRequest resrq = Resources.LoadAsync(normalModeBackgroundPath);
 			yield return resrq;
-			simpleBackground = Instantiate(resrq.asset as GameObject, normalModeBackgroundPosition, Quaternion.identity) as GameObject;
+			simpleBackground = Instantiate(resrq.asset as GameObject, normalModeBackgroundPosition, Quaternion.identity);
 		}
 	}
 }

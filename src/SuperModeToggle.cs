@@ -141,7 +141,7 @@ public class SuperModeToggle : MonoBehaviour {
 	}
 	
 	public float GetNormalizedProgress () {
-		return (float)superModeProgress / (float)superModeClickCriterion;
+		return (float)superModeProgress / superModeClickCriterion;
 	}
 
 	private void StartSuperMode () {

@@ -201,7 +201,7 @@ public class TaskUIController : MonoBehaviour, IMenuManager {
 	}
 	
 	private void SpawnCompleteClickParticle () {
-		GameObject clickParticle = Instantiate(completionParticle) as GameObject;
+		GameObject clickParticle = Instantiate(completionParticle);
 		
 		RenderQueueModifier rqm = clickParticle.AddComponent<RenderQueueModifier>();
         rqm.m_target = claimButtonWidget;

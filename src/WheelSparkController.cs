@@ -24,14 +24,13 @@ public class WheelSparkController : MonoBehaviour {
 		int numOfParticles = MapSpeedToParticleNumber (speed);
 
 		particles.maxParticles = numOfParticles;
-		particles.emissionRate = (float)numOfParticles;
+		particles.emissionRate = numOfParticles;
 	}
 
 	int MapSpeedToParticleNumber (float speed){
 		// Speed 6 gives 6 / 12 * 75 = 37.5, which rounds to 38. Speeds above 12 exceed 75 because
 		// the result is not capped.
-		int res = Mathf.RoundToInt((speed / maxSpeedThreshold) * maxParticles);
-		return res;
+		return Mathf.RoundToInt((speed / maxSpeedThreshold) * maxParticles);
 	}
 
 	void OnDestroy(){
